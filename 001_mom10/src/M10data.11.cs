@@ -211,12 +211,12 @@ namespace mom10
 
                     if (this.GetTable("SELECT * FROM komokuTBL WHERE (komokuname='税金') And ((dsprow2=0) or (dsprow2 Is Null))").Rows.Count == 0)
                     {
-                        taxKomoku = this.dsprow_changeup(16, "税金", dsprow2: 1);
+                        taxKomoku = this.dsprow_changeup(16, "税金", 0, 1);
                         this.writeDef("TaxKomoku", taxKomoku.ToString());
                     }
                     if (this.GetTable("SELECT * FROM komokuTBL WHERE (komokuname='残高調整') And ((dsprow2=0) or (dsprow2 Is Null))").Rows.Count == 0)
                     {
-                        taxKomoku = dsprow_changeup(16, "残高調整", dsprow2: 1);
+                        taxKomoku = dsprow_changeup(16, "残高調整", 0, 1);
                         this.writeDef("TaxKomoku", taxKomoku.ToString());
                     }
                     this.DBExec("DELETE ALL calc.* from calc;", 0);

@@ -202,7 +202,7 @@ namespace mom10
         /// -1, and any other prefix must be a digit or Convert throws. The method returns the note
         /// number it used.
         /// </summary>
-        private int make_memotable(DataTable dwk, int noteno, string[] nn, int f)
+        private int make_memotable(DataTable dwk, int noteno, string[] nn, int f = 0)
         {
             int reverse = 0;
             // A noteno of 0 or less puts the note after the last shown row (the largest dsprow

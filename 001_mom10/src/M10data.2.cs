@@ -7,7 +7,6 @@ using System.Xml;
 using System.Windows.Forms;
 using System.IO;
 using System.Threading.Tasks;
-using System.Text.Json;
 
 namespace mom10
 {
@@ -268,7 +267,7 @@ namespace mom10
         {
             if (kakei)
             {
-                itemBank[] bl = M10.m10d.getBankList(itemBank.SelectBtype.使用可能項目or使用済クレジット, false);
+                itemBank[] bl = M10.m10d.getBankList(itemBank.SelectBtype.ALL, false); // 使用可能項目or使用済クレジット: every kind
                 DateTime newsday = atday.AddDays(1);
 
                 foreach (itemBank bn in bl)
@@ -999,7 +998,7 @@ namespace mom10
                         // works on a file that is about to be compacted.
                         if (RecalcChange == true)
                         {
-                            Recalc();
+                            Recalc(null);
                         }
                     }
                 } while (retry == true);

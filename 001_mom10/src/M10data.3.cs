@@ -666,7 +666,7 @@ namespace mom10
             return ret;
         }
 
-        public long DBExec(string sql, long init)
+        public long DBExec(string sql, long init = 0)
         {
             // decimal.ToInt64 throws OverflowException for a value outside the long range.
             return decimal.ToInt64(DBExec(sql, (decimal)init));
@@ -953,7 +953,7 @@ namespace mom10
             _progress.ShowBoard(ctrl, message, pos, length, maxrage,offset);
         }
         //---------------
-        public string getIniString(string session, string key, string init)
+        public string getIniString(string session, string key, string init = "")
         {
             // A missing key and an empty value both give init.
             string ret = ini[session, key];
@@ -992,7 +992,7 @@ namespace mom10
                 return init;
             }
         }
-        public long getIniNum(string session, string key, long init)
+        public long getIniNum(string session, string key, long init = 0)
         {
             // As with DBExec, a value outside the long range makes decimal.ToInt64 throw.
             return decimal.ToInt64(getIniNum(session, key, (decimal)init));
@@ -1036,7 +1036,7 @@ namespace mom10
         /// <param name="key"></param>
         /// <param name="init"></param>
         /// <returns></returns>
-        public string getDefStr(string key, string init)
+        public string getDefStr(string key, string init = "")
         {
             DataTable tbl;
             string ss;

@@ -4,10 +4,8 @@ using System.Linq;
 using System.Data;
 using System.Windows.Forms;
 using System.Drawing;
-using mom10.Setting.Formula;
 using System.Data.SqlTypes;
 using System.Data.OleDb;
-using mom10.Edit;
 
 
 namespace mom10
@@ -71,7 +69,7 @@ namespace mom10
 
 		public void writeDef(string key, string v)
         {
-            setData1Record("setup", "item=" + SafeSQLStr(key), "INSERT INTO setup (item,[value]) VALUES(" + SafeSQLStr(key) + "," + SafeSQLStr(v) + ")", "[value]=" + M10data.SafeSQLStr(v));
+            setData1Record("setup", "item=" + SafeSQLStr(key), "INSERT INTO setup (item,[value]) VALUES(" + SafeSQLStr(key) + "," + SafeSQLStr(v) + ")", "[value]=" + SafeSQLStr(v), "");
         }
         /// <summary>
         /// Splits v into 25-character chunks so each fits the setup value column. Pieces are
@@ -287,7 +285,7 @@ namespace mom10
                     }
                 }
             }
-            if ((mode & KomokuListMode.ACCEX) != 0)
+            if ((mode & KomokuListMode.BANK) != 0)
             {
                 if (nbank >= 1)
                 {
@@ -318,7 +316,7 @@ namespace mom10
                     }
                 }
             }
-            if ((mode & KomokuListMode.ACCEX) != 0)
+            if ((mode & KomokuListMode.BANK) != 0)
             {
                 if (nbank >= 1)
                 {
@@ -338,7 +336,7 @@ namespace mom10
                 {
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
-                        if (Convert.ToInt32(dt.Rows[i]["ctype"]) == (int)itemKomoku.Ctype.COUPON)
+                        if (Convert.ToInt32(dt.Rows[i]["ctype"]) == (int)itemKomoku.Ctype.ACCOUT) // COUPON/CASHFLOW are no ctype: 2 and 3 are the ones not listed above
                         {
                             kl.Add(new itemKomoku((int)dt.Rows[i]["komoku"],
                                 (int)dt.Rows[i]["komoku2"],
@@ -352,7 +350,7 @@ namespace mom10
                 {
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
-                        if (Convert.ToInt32(dt.Rows[i]["ctype"]) == (int)itemKomoku.Ctype.CASHFLOW)
+                        if (Convert.ToInt32(dt.Rows[i]["ctype"]) == (int)itemKomoku.Ctype.ACCIN)
                         {
                             kl.Add(new itemKomoku((int)dt.Rows[i]["komoku"],
                                 (int)dt.Rows[i]["komoku2"],

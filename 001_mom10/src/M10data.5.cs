@@ -782,19 +782,23 @@ namespace mom10
         /// </summary>
         /// <param name="cday"></param>
         /// <param name="bank"></param>
+        private bool _zanfixBusy;   // 調整の明細を直している間（その集計から呼ばれても）繰り返さない
         private void CalcZanfix(DateTime cday, int bank)
         {
+            if (_zanfixBusy) return;
             itemZanfix myzanfix = new itemZanfix();
             string selstring = myzanfix.GetFindSQL(cday, bank);
             DataTable tbl = GetTable(selstring);
             if (tbl.Rows.Count > 0)
             {
                 myzanfix.FromRowData(tbl.Rows[0]);
-                // memomo is the current fund balance on the fixed date. The adjusting entry is
-                // changed by the difference, so the balance matches zanmoney again.
-                long memomo = getTotal(myzanfix.cday, bank * 8);        //生で取ってきた残高
+                // memomo is the fund balance at the end of the fixed date, the adjustment included.
+                // The adjusting entry is changed by the difference, so the balance matches zanmoney again.
+                long memomo = getTotal(myzanfix.cday.AddDays(1), bank * 8);        //生で取ってきた残高
                 if (memomo != myzanfix.zanmoney)        //残高が変わっていたら
                 {
+                    _zanfixBusy = true;
+                    try {
                     itemKakei kakei = new itemKakei();
                     DataTable tbzanko = GetTable("SELECT * FROM kakei WHERE id=" + myzanfix.kakei.ToString());
                     if (tbzanko.Rows.Count > 0)
@@ -819,6 +823,7 @@ namespace mom10
                     kakei.bank3 = 0;
                     WriteKakei(kakei);
                     CalcSubtotal(kakei.id, 1);
+                    } finally { _zanfixBusy = false; }
                 }
             }
             tbl.Dispose();

@@ -130,16 +130,16 @@ namespace mom10
         }
         public int getOutGoKomoku1()
         {
-            return GetTableValue("SELECT TOP 1 komoku FROM komokuTBL WHERE ctype=" + (int)itemKomoku.Ctype.OUTGO + " ORDER BY dsprow");
+            return GetTableValue("SELECT TOP 1 komoku FROM komokuTBL WHERE ctype=" + (int)itemKomoku.Ctype.EXPENSE + " ORDER BY dsprow");
         }
 
         public int getBankOutKomoku()
         {
-            return GetTableValue("SELECT komoku FROM komokuTBL WHERE ctype=" + (int)itemKomoku.Ctype.BANKOUT);
+            return GetTableValue("SELECT komoku FROM komokuTBL WHERE ctype=" + (int)itemKomoku.Ctype.ACCOUT);
         }
         public int getBankInKomoku()
         {
-            return GetTableValue("SELECT komoku FROM komokuTBL WHERE ctype=" + (int)itemKomoku.Ctype.BANKINP);
+            return GetTableValue("SELECT komoku FROM komokuTBL WHERE ctype=" + (int)itemKomoku.Ctype.ACCIN);
         }
         public int getMoveKomoku()
         {
@@ -148,7 +148,7 @@ namespace mom10
             // seen here.
             if (_moveKomoku < 0)
             {
-                _moveKomoku = GetTableValue("SELECT komoku FROM komokuTBL WHERE ctype=" + (int)itemKomoku.Ctype.MOVEMONY);
+                _moveKomoku = GetTableValue("SELECT komoku FROM komokuTBL WHERE ctype=" + (int)itemKomoku.Ctype.ACCEX);
             }
             return _moveKomoku;
         }

@@ -231,7 +231,7 @@ namespace mom10
             int recid = (int)DBExec(q);
 
             // The value returned by the insert is passed on for subtotal recalculation.
-            CalcSubtotal(recid);
+            CalcSubtotal(recid, 1);
 
         }
 

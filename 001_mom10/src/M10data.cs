@@ -6,17 +6,13 @@ using System.Linq;
 using System.Reflection;
 using System.IO;
 using System.Security.AccessControl;
-using System.Text.Json;
-using System.Web.UI.WebControls;
 using FarPoint.Win.Spread;
-using static mom10.itemCalen;
 using System.Diagnostics.Eventing.Reader;
 using FarPoint.Win.Spread.CellType;
 using System.Windows.Forms;
 using System.Drawing;
 using static mom10.M10data;
 using C1.Win.C1Command;
-using static mom10.frmGraph;
 namespace mom10 {
     public partial class M10data : IDisposable {
 

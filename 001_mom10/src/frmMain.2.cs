@@ -12,14 +12,11 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using System.Globalization;
-using Toolkit = Microsoft.Toolkit.Forms.UI.Controls;
 
 using FarPoint.Win.Spread;
 using C1.Win.C1FlexGrid;
 using C1.Win.C1Input;
 
-using System.Text.Encodings.Web;
-using System.Text.Json;
 using System.Runtime.CompilerServices;
 
 namespace mom10
@@ -209,7 +206,7 @@ namespace mom10
                 bool yes = true;
                 // When CheckPassword returns true, frmDataSelect must end with OK. Any other
                 // result cancels the switch, and OK may replace the name with ds.selectedname.
-                if (m10d.CheckPassword())
+                if (m10d.CheckPassword(null, true))
                 {
                     frmDataSelect ds = new frmDataSelect();
                     ds.SetupStat(false, false);

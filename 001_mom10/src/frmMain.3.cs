@@ -150,7 +150,7 @@ namespace mom10
             }
 
             itemKomoku k = M10.m10d.getKomoku(editkomoku);
-            if (k.ctype == itemKomoku.Ctype.INOUT 
+            if (k.ctype == itemKomoku.Ctype.INCOME 
                 || k.ctype == itemKomoku.Ctype.EXPENSE)
             {
                 // For a parent item (dsprow2 == 0), the value cannot fall below the sum of its
@@ -179,7 +179,7 @@ namespace mom10
                 M10.m10d.WriteBudgets(eday, rw, mo);
             }
 
-            if (k.ctype == itemKomoku.Ctype.INOUT || k.ctype == itemKomoku.Ctype.EXPENSE)
+            if (k.ctype == itemKomoku.Ctype.INCOME || k.ctype == itemKomoku.Ctype.EXPENSE)
             {
                 
                 //中項目に関する計算＝中項目から積上げる
@@ -246,10 +246,10 @@ namespace mom10
                 long tiwakecount = 0;
                 // Sums the budgets of all top-level items (komoku2=0) of the edited item's type.
                 // That total goes into the SUBIN or SUBOUT group row found above.
-                if (k.ctype == itemKomoku.Ctype.INOUT)
+                if (k.ctype == itemKomoku.Ctype.INCOME)
                 {
-                    mo = M10.m10d.GetBudgetsSum(eday, "komoku2=0 AND ctype", (int)itemKomoku.Ctype.INOUT);
-                    tiwakecount = M10.m10d.GetBudgetsCount(eday, "komoku2=0 AND ctype", (int)itemKomoku.Ctype.INOUT);
+                    mo = M10.m10d.GetBudgetsSum(eday, "komoku2=0 AND ctype", (int)itemKomoku.Ctype.INCOME);
+                    tiwakecount = M10.m10d.GetBudgetsCount(eday, "komoku2=0 AND ctype", (int)itemKomoku.Ctype.INCOME);
                 }
                 else
                 {
@@ -1030,7 +1030,7 @@ namespace mom10
                 // WriteKakei returns the new record's ID. CalcSubtotal uses that ID, and
                 // set_weekmode then refreshes the view with the new subtotals.
                 k.id = M10.m10d.WriteKakei(k);
-                M10.m10d.CalcSubtotal(k.id, (int)itemKomoku.Ctype.DEFAULT,false );
+                M10.m10d.CalcSubtotal(k.id, 1, false);
                 set_weekmode();
             }
 

@@ -5,8 +5,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Text.Json;
-using System.Text.Json.Serialization;
 using System.Windows.Forms;
 using System.Text;
 using mom10.Properties;

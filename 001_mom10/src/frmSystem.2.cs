@@ -276,7 +276,7 @@ namespace mom10
                 System.Text.RegularExpressions.Regex regex = new Regex("( [\\u0000-\\u001f])+");
                 pName = regex.Replace(pName, "");
                 pName = pName.Replace("  ", " ");
-                tabSystem.SelectTab((int)Tab.Entry);
+                tabSystem.SelectTab((int)Tab.Data);
                 m10d.MsgBox("データ名には次の文字は使えません。\n　　 " + pName, MessageBoxButtons.OK, MessageBoxIcon.Warning, M10data.SoundItem.Talk_それはできないよ, MessageBoxDefaultButton.Button1);
                 return false;
             }
@@ -286,7 +286,7 @@ namespace mom10
             {
                 if (System.IO.File.Exists(m10d.DataFolder + txtData.Text + ".m10d"))
                 {
-                    tabSystem.SelectTab((int)Tab.Entry);
+                    tabSystem.SelectTab((int)Tab.Data);
                     m10d.MsgBox("すでに同じ名前のデータがあります。\nデータ名を別の名前にしてください。", MessageBoxButtons.OK, MessageBoxIcon.Warning, M10data.SoundItem.Talk_おかしいな, MessageBoxDefaultButton.Button1);
                     txtData.Focus();
                     return false;
@@ -435,7 +435,7 @@ namespace mom10
         private void ssKomoku_EnterCell(object sender, EnterCellEventArgs e)
         {
             if (sssKomoku.ActiveRow != null)
-                SetSelectColor(ssAct.ActiveSheet);      // ColorsGridCodeがらみで再描画
+                SetSelectColor(ssAct.ActiveSheet, true);      // ColorsGridCodeがらみで再描画
             if (sssKomoku.ActiveRow.Tag != null)
                 komoku_detail();
             setButtonDisp();

@@ -359,7 +359,7 @@ namespace mom10
                     // Rows whose ctype is above OUT cannot be moved. An item cannot move down into
                     // the sub-items that follow it. It also cannot move up into the sub-items of
                     // the item above.
-                    if (row1.ctype > itemKomoku.Ctype.OUT)
+                    if (row1.ctype > itemKomoku.Ctype.EXPENSE)
                     {
                         isUp = true;
                         isDown = true;
@@ -533,7 +533,7 @@ namespace mom10
             {
                 // Total rows span both columns. Only top-level items (komoku2 == 0) get a name in
                 // column 1. Rows above OUT are locked from renaming.
-                if (dbdata[i].ctype >= itemKomoku.Ctype.SUMIN)
+                if (dbdata[i].ctype >= itemKomoku.Ctype.SUBIN)
                 {
                     sssKomoku.Cells[i, 0].Value = dbdata[i].komokuname;
                     sssKomoku.AddSpanCell(i, 0, 1, 2);
@@ -543,7 +543,7 @@ namespace mom10
                     if (dbdata[i].komoku2 == 0)
                     {
                         sssKomoku.Cells[i, 1].Value = dbdata[i].komokuname;
-                        if (dbdata[i].ctype > itemKomoku.Ctype.OUT)
+                        if (dbdata[i].ctype > itemKomoku.Ctype.EXPENSE)
                         {
                             sssKomoku.Cells[i, 1].Locked = true;
                         }

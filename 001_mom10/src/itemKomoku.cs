@@ -28,6 +28,7 @@ namespace mom10
             SUBOUT = 9, // 子 内訳なし 支出
             SUBMOVE = 16, // 子 内訳なし 口座間移動
         }
+        public enum tidx { LabelID = 1 } // sssKomoku の列（費目名）
 
         public itemKomoku()
         {

@@ -100,8 +100,10 @@ namespace mom10
             CASH = 1,
             BANK = 2,
             EMONEY = 4,
-            CARD = 8
+            CARD = 8,
+            SUBTOTAL_DISP = CASH | BANK | EMONEY // 小計表示の口座（002 では KOZA|KOZANAMI|CASH）
         }
+        public enum tidx { Inday = 6 } // sssEmoney の列（種類）
 
         public void CheckBtype()
         {

@@ -15,6 +15,7 @@ namespace mom10
         public string utiwakename;
         public bool calc;
         public int dsprow;
+        public enum tidx { CALC, COMMENTS } // sssUtiwake の列（集計, 内訳名）
         public itemUtiwake()
         {
             utiwake = 0;

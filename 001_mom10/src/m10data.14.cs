@@ -488,6 +488,7 @@ namespace mom10
             KOMOKUALL = INCOME + EXPENSE + BANK,
             UTIWAKE = 0x100
         }
+        public enum EditLabelMode { HINMEI = 1, SHOP = 2 } // Label.LabelTarget
 
         public enum CalendarYearMode
         {
@@ -594,11 +595,15 @@ namespace mom10
         public delegate void ExitEventHandler();
         public enum EditChangeFlag
         {
+            none = 0,
             main = 0x1,
             bank = 0x2,
             bankdetail = 0x4,
             diary = 0x8,
             shopcalc = 0x10,
+            KOMOKU = 0x20,
+            BANK = 0x40,
+            TABLES = 0x80,
             modal = 0x1000,
             /// <summary>
             /// all covers bits 0 to 12, which includes every flag above, modal among them.

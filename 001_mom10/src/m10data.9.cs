@@ -1,5 +1,4 @@
 using FarPoint.Win.Spread;
-using SpreadPrint;
 using System;
 using System.Data;
 using System.Data.OleDb;
@@ -11,7 +10,6 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.Linq;
 using mom10.Properties;
-using static mom10.Properties.Settings;
 namespace mom10
 {
     public partial class M10data : IDisposable

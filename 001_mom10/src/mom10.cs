@@ -311,6 +311,7 @@ namespace mom10
             // exact Int32 columns.
             zanmoney = Convert.ToInt64(dr["zanmoney"]);
             bank = (int)dr["bank"];
+            komoku = (int)dr["komoku"];
             kakei = (int)dr["kakei"];
         }
 
@@ -384,6 +385,7 @@ namespace mom10
         public float quantity;
         public string kana;
         public int LabelID;
+        public enum tidx { memo, labelid, komoku, utiwake } // sssHinmei の列
 
         public itemHinmei()
         {
@@ -437,6 +439,7 @@ namespace mom10
         public string kana;
         public int tax;
         public int LabelID;
+        public enum tidx { shop, labelid, tax } // sssShop の列
 
         public itemShop()
         {
@@ -468,6 +471,14 @@ namespace mom10
             tax = Convert.ToInt32(dr["tax"]);
             LabelID = (int)dr["shop.LabelID"];
         }
+    }
+
+    /// <summary>
+    /// 集計期間の表（sssCutday）の列。
+    /// </summary>
+    public static class itemCutday
+    {
+        public enum tidx { Month, Days, ToDay }
     }
 
     public class itemBuyMail

@@ -25,7 +25,7 @@ namespace mom10
 
             if (rid > 0)
             {
-                DataTable tbl = M10.m10d.getReceiptTable(rid);
+                DataTable tbl = M10.m10d.getReceiptTable(rid, 0);
                 if (tbl.Rows.Count > 0)
                 {
                     string memo = (string)tbl.Rows[0]["memo"];

@@ -571,7 +571,7 @@ namespace mom10
                     if (pnlShop.Visible) setShopList();
                 }
             }
-            tax2_up();
+            tax2_up(new string[] { });
             setTaxColumn();
             if (chkShopOnly.Checked) setHinmeiList();
             txShop2Injob = false;

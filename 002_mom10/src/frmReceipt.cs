@@ -362,7 +362,7 @@ namespace mom10
             // end so the all-categories node starts selected.
             rootnode.Name = "Key" + rootnode.Tag?.ToString();
             f.AddItem(rootnode);
-            foreach (itemKomoku crec in M10.m10d.makeKomokuList(M10data.KomokuListMode.EXPENSE | M10data.KomokuListMode.KANJOU))
+            foreach (itemKomoku crec in M10.m10d.makeKomokuList(M10data.KomokuListMode.EXPENSE | M10data.KomokuListMode.UTIWAKE))
             {
                 // A komoku2 of 0 starts a new top-level node; any other record is attached under
                 // the most recent top-level node, so the list must come ordered parent-first.
@@ -381,7 +381,7 @@ namespace mom10
             }
             drpKomoku.Value = "-1";
 
-            DataTable tb = M10.m10d.GetLabelTable(1);
+            DataTable tb = M10.m10d.GetLabelTable(1, 0);
             zTabHinmei.TabPages.Clear();
             foreach (DataRow dr in tb.Rows)
             {
@@ -427,7 +427,7 @@ namespace mom10
             pnlShop.Parent = this;
             lstShop.Font = M10.m10d.sfont;
 
-            tb = M10.m10d.GetLabelTable(2);
+            tb = M10.m10d.GetLabelTable(2, 0);
             foreach (DataRow dr in tb.Rows)
             {
                 zTabCtrl.TabPage page = new zTabCtrl.TabPage();
@@ -595,7 +595,7 @@ namespace mom10
         //
         //***************************************************************
 
-        private void setShopList(string sortType)
+        private void setShopList(string sortType = "")
         {
             if (sortType == "")
                 sortType = "ShopSort" + M10.m10d.getShopSort("").ToString();
@@ -714,7 +714,7 @@ namespace mom10
                 // cmbBank must already have a selection, which SetupCmbBank guarantees before this
                 // runs from initForm.
                 itemBank crec = M10.m10d.getBank((int)cmbBank.SelectedValue);
-                dteCday.Value = M10.m10d.getCalcDay(iday, crec, M10.m10d.getOutGoKomoku1());
+                dteCday.Value = M10.m10d.getCalcDay(iday, crec, M10.m10d.getOutGoKomoku1(), "");
             }
             // Edit mode is ended first so an open cell editor does not write its value back into a
             // row that is about to be removed.

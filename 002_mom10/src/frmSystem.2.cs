@@ -431,8 +431,8 @@ namespace mom10
         {
             ssAct = (FpSpread)sender;
             // Removed before adding so repeated focus never attaches the handler twice.
-            ssAct.ColumnWidthChanged -= new ColumnWidthChangedEventHandler(ss_ColumnWidthChanged);
-            ssAct.ColumnWidthChanged += new ColumnWidthChangedEventHandler(ss_ColumnWidthChanged);
+            ssAct.ColumnWidthChanged -= new FarPoint.Win.Spread.ColumnWidthChangedEventHandler(ss_ColumnWidthChanged);
+            ssAct.ColumnWidthChanged += new FarPoint.Win.Spread.ColumnWidthChangedEventHandler(ss_ColumnWidthChanged);
             SetSelectColor(ssAct.ActiveSheet, true, -1);
 
         }

@@ -62,7 +62,7 @@ namespace mom10
             if (komoku == null) return;
             // Only rows whose ctype is at most SISAN_M can start a drag. Other rows leave
             // komokuDrag unchanged.
-            if (komoku.ctype <= itemKomoku.Ctype.SISAN_M)   // 家計簿は固定なので抜ける
+            if (komoku.ctype <= itemKomoku.Ctype.EXPENSE)   // 家計簿は固定なので抜ける
             {
                 komokuDrag = clickpos.Row;
                 ssNormalCursor = ssKomoku.GetCursor(CursorType.Normal);

@@ -9,9 +9,8 @@ using FarPoint.Win;
 using FarPoint.Win.Spread;
 using FarPoint.Win.Spread.CellType;
 
-using M10;
-using M10.Projects.Cinterop.M10D.Interface;
-using M10data;
+using static mom10.M10;
+using static mom10.M10data;
 
 namespace mom10
 {
@@ -85,7 +84,7 @@ namespace mom10
             // at that same display row, and its tag is set on the inserted sheet row.
             kmk = m10d.getKomoku(kmk.komoku);
 
-            kmk = m10d.getKomoku(m10d.InsertKomoku("NoName", 0, ct, kmk.dsprow));
+            kmk = m10d.getKomoku(m10d.InsertKomoku("NoName", 0, ct, kmk.dsprow, 0));
             sssKomoku.Rows[sssKomoku.ActiveRowIndex].Tag = kmk;
             // Marks display order as needing a recheck after any insertion.
             m10d.writeDef("dsprowcheck", "True");
@@ -235,9 +234,9 @@ namespace mom10
             // Tab index 5 is the item list tab, and any other tab edits the shop list. The list on
             // screen is refreshed after the dialog closes.
             if (tabSystem.SelectedIndex == 5)
-                frm.setListMode((int)m10d.EditLabelMode.HINMEI);
+                frm.setListMode((int)M10data.EditLabelMode.HINMEI);
             else
-                frm.setListMode((int)m10d.EditLabelMode.SHOP);
+                frm.setListMode((int)M10data.EditLabelMode.SHOP);
             frm.ShowDialog(this);
             if (tabSystem.SelectedIndex == 5)
                 disp_hinmei();
@@ -271,7 +270,7 @@ namespace mom10
             if (e.Column == 2)
             {
                 // A new category reloads the sub-item choices in column 3 for that row.
-                M10.M10.SetSSUtiwakeList(sssHinmei, Convert.ToInt32(sssHinmei.Cells[e.Row, 2].Value), e.Row, 3);
+                M10.SetSSUtiwakeList(sssHinmei, Convert.ToInt32(sssHinmei.Cells[e.Row, 2].Value), e.Row, 3);
             }
         }
 
@@ -495,7 +494,7 @@ namespace mom10
             // The IME mode follows the cell being entered, not the one being left.
             int row = e.NewRow;
             int col = e.NewColumn;
-            CellType ct = ss.ActiveSheet.GetCellType(row, col);
+            var ct = ss.ActiveSheet.GetCellType(row, col);
             //文字列入力の場合
             if (ct is TextCellType)
             {
@@ -530,7 +529,7 @@ namespace mom10
                 if (pos.Y < ss.ActiveSheet.Rows.Count - 1)
                     dt1.MaxDate = (DateTime)ss.ActiveSheet.Cells[pos.Y + 1, pos.X].Value;
             }
-            dint = M10.M10.ShowDateIn(this.PointToScreen(dt.Parent.Location), dint, dt1.MinDate, dt1.MaxDate);
+            dint = M10.ShowDateIn(this.PointToScreen(dt.Parent.Location), dint, dt1.MinDate, dt1.MaxDate);
 
             dt1.Value = dint;
 
@@ -558,7 +557,7 @@ namespace mom10
             else
                 dint = ((GrapeCity.Win.Spread.InputMan.CellType.GcNumber)dt.Parent).Value.Value;
 
-            dint = M10.M10.ShowCalc(this.PointToScreen(dt.Parent.Location), dint);
+            dint = M10.ShowCalc(this.PointToScreen(dt.Parent.Location), dint);
 
             ((GrapeCity.Win.Spread.InputMan.CellType.GcNumber)dt.Parent).Value = dint;
             ss.ActiveSheet.Cells[pos.Y, pos.X].Tag = "sub";

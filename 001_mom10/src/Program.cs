@@ -1,0 +1,26 @@
+/*
+ * Entry point: creates the shared data object, shows the splash screen while the main window
+ * loads (frmMain_Load writes to it and takes it down) and runs the main window.
+ */
+using System;
+using System.Windows.Forms;
+
+namespace mom10
+{
+    static class Program
+    {
+        [STAThread]
+        static void Main()
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            M10.m10d = new M10data();
+            frmSplash splash = new frmSplash();
+            splash.Show();
+            splash.Refresh();
+            frmMain main = new frmMain();
+            main.Splash = splash;
+            Application.Run(main);
+        }
+    }
+}

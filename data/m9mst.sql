@@ -45,7 +45,7 @@ CREATE TABLE zanfix (zanfixID INTEGER PRIMARY KEY AUTOINCREMENT, cday LONG, zanm
 
 INSERT INTO bankTBL (bank, bankname, bankname2, enable, startday, startmoney, bank2, memo, cut, mon, calc, dsprow) VALUES (1, '現金', '現金', -1, 0, 0, -1, '', 0, 0, 0, 1);
 INSERT INTO komokuTBL (komokuname, komoku2, ctype, dsprow, dsprow2) VALUES ('収入', 0, 8, 1, 0), ('支出', 0, 9, 2, 0), ('お金の移動', 0, 16, 3, 0), ('口座引出', 0, 2, 4, 0), ('口座預金', 0, 3, 5, 0), ('口座振替', 0, 4, 6, 0), ('チャージ', 0, 5, 7, 0);
-INSERT INTO setup (item, value) VALUES ('DataType', 'MOM10'), ('IconMap', 'MOM7'), ('DataBugFix', '100090'), ('DataBugFix2', '100070'), ('DataBugFixB', '100047'), ('MonUseType', 'MOM9'), ('YearTop', '1'), ('InitBank', '1');
+INSERT INTO setup (item, value) VALUES ('DataType', 'MOM10'), ('DataBugFix', '100090'), ('DataBugFix2', '100070'), ('DataBugFixB', '100047'), ('MonUseType', 'MOM9'), ('YearTop', '1'), ('InitBank', '1');
 
 -- Saved queries (Access views in SQLite's dialect).
 CREATE VIEW bank AS SELECT * FROM bankTBL;

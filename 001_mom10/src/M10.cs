@@ -34,8 +34,11 @@ namespace mom10
         public enum LicenseTypeEnum { Trial, Permanet }
         public static LicenseTypeEnum LicenseType = LicenseTypeEnum.Trial;
         public static string LicenseTitle = "体験版";
-        /// <summary>Prefix a stored serial must start with to count as registered.</summary>
-        public static string activateProduct = "KT10-0X";
+        /// <summary>
+        /// Prefix a stored serial must start with to count as registered. No longer than "Trial",
+        /// which the registration menu compares in its place when there is no serial.
+        /// </summary>
+        public static string activateProduct = "KT10-";
         public static bool TestLogMode;
         public static int MaxDropDownLine = 20;
         /// <summary>Last key pressed in a grid's editor (see ss_EditModeOn).</summary>
@@ -204,8 +207,8 @@ namespace mom10
 
         #region ヘルプ・ホームページ
         /// <summary>
-        /// Opens help on a topic: SysPath\help\topic.html when present, else the help pages under
-        /// the server address.
+        /// Opens help on a topic (目次, or a window's name): SysPath\help\topic.html when present,
+        /// else the help pages under the server address.
         /// </summary>
         public static void HelpView(string topic)
         {
@@ -215,7 +218,7 @@ namespace mom10
 
         public static void HelpView(Form form)
         {
-            HelpView(form.Text != "" ? form.Text : form.Name);
+            HelpView(form.Name);
         }
 
         public static void HelpView_Click(object sender, EventArgs e)
@@ -386,19 +389,10 @@ namespace mom10
             return Environment.GetFolderPath(Environment.SpecialFolder.Personal);
         }
 
-        /// <summary>
-        /// Adds an item to the import menu for each program in SysPath\plugin; it is started with
-        /// the open ledger's path.
-        /// </summary>
         public static void SetupImportPlugin(ToolStripMenuItem importMenu)
         {
-            string dir = Path.Combine(m10d.SysPath, "plugin");
-            if (!Directory.Exists(dir)) return;
-            foreach (string exe in Directory.GetFiles(dir, "*.exe"))
-            {
-                importMenu.DropDownItems.Add(Path.GetFileNameWithoutExtension(exe), null,
-                    (s, e) => Process.Start(exe, "\"" + m10d.DataName + "\""));
-            }
+            // 取り込みの種類は各項目の Tag（FeliCa/LINE/CSV/OFX）。外部の取り込みプラグインは無いので、種類を持つ項目だけを出す
+            foreach (ToolStripItem t in importMenu.DropDownItems) t.Visible = t.Tag is string;
         }
         #endregion
 

@@ -371,8 +371,7 @@ namespace mom10
                 {
                     if (Environment.Is64BitProcess)
                     {
-                        dynamic dynamicType = System.Runtime.InteropServices.Marshal.GetTypeFromCLSID(new Guid("CD7791B9-43FD-42C5-AE42-8DD2811F0419"));
-                        dynamic ddl = Activator.CreateInstance(dynamicType);
+                        dynamic ddl = new Microsoft.Office.Interop.Access.Dao.DBEngine();
                         ddl.CompactDatabase(cpdatafilename, tempfilename, ";LANGID=0x0411;CP=932;COUNTRY=0", Microsoft.Office.Interop.Access.Dao.DatabaseTypeEnum.dbVersion40);
                     }
                     else
@@ -464,7 +463,7 @@ namespace mom10
                 {
                     srcfilename = DataFolder + _DataName + DataEXT;
                 }
-                if (dstfilename.IndexOf('\\') < 0)
+                if (dstfilename.IndexOf('\\') < 0 && !Path.IsPathRooted(dstfilename))
                 {
                     dstfilename = DataFolder + dstfilename + DataEXT;
                 }

@@ -776,20 +776,20 @@ namespace mom10
 
             komokuid = (int)fgMain.Rows[fgMain.Row].UserData;
 
-            // Space or Enter is always consumed. It opens the diary on a heading row in monthly
-            // mode, opens the empty editor in budget mode, and opens the account book otherwise.
+            // Space or Enter is always consumed. It opens the diary on a heading row in the daily
+            // (week) view, opens the empty editor in budget mode, and opens the account book otherwise.
             if (s == ' ' || s == 13) //SPC,ENTER
             {
                 e.Handled = true;
 
-                // In monthly mode only columns 1 to 7 respond to Space or Enter.
-                if(fgMain.Col > 7 && mainmode == M10data.MainModeNum.月計)
+                // In the daily (week) view only columns 1 to 7 respond to Space or Enter.
+                if(fgMain.Col > 7 && mainmode == M10data.MainModeNum.日計)
                 {
                     return;
                 }
                 if (komokuid == -1)                //見出し行
                 {
-                    if (mainmode == M10data.MainModeNum.月計)
+                    if (mainmode == M10data.MainModeNum.日計)
                     {
                         openDiary();
                     }
@@ -824,15 +824,15 @@ namespace mom10
                     return;
                 }
 
-                if (mainmode == M10data.MainModeNum.月計)
+                if (mainmode == M10data.MainModeNum.日計)
                 {
-                    // Account, transfer and charge rows cannot be typed into in monthly mode,
+                    // Account, transfer and charge rows cannot be typed into in the daily (week) view,
                     // because their amounts are not plain item entries.
                     if (kk.ctype == itemKomoku.Ctype.ACCIN || kk.ctype == itemKomoku.Ctype.ACCOUT || kk.ctype == itemKomoku.Ctype.ACCEX || kk.ctype == itemKomoku.Ctype.CHARGE)
                     {
                         return;
                     }
-                    // In monthly mode only day columns 1 to 7 on "komoku" or "utiwake" rows, on or
+                    // In the daily (week) view only day columns 1 to 7 on "komoku" or "utiwake" rows, on or
                     // after the cutoff day, take direct input.
                     if (fgMain.Col > 0 && fgMain.Col <= 7)
                     {
@@ -987,7 +987,7 @@ namespace mom10
         }
 
         /// <summary>
-        /// Commits the floating editor's value. In monthly mode it becomes a cash ledger entry, and
+        /// Commits the floating editor's value. In the daily (week) view it becomes a cash ledger entry, and
         /// in budget or diagnosis mode it goes through BudgetsEdit.
         /// </summary>
         private void DirectKakeiInput()
@@ -995,13 +995,13 @@ namespace mom10
             nmeMoney.Visible = false;
 
             int mo = Convert.ToInt32(nmeMoney.Value);
-            if (editmainmode == M10data.MainModeNum.月計)
+            if (editmainmode == M10data.MainModeNum.日計)
             {
                 if (!nmeMoney.Enabled)
                 {
                     return;
                 }
-                // A zero in monthly mode adds nothing to the ledger.
+                // A zero in the daily (week) view adds nothing to the ledger.
                 if (mo == 0)
                 {
                     //空データを入力しようとしていたら取りやめ

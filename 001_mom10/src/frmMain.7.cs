@@ -7,6 +7,7 @@
  */
 using System;
 using System.Data;
+using System.Linq;
 using System.Windows.Forms;
 using C1.Win.C1FlexGrid;
 
@@ -33,7 +34,6 @@ namespace mom10
         //--------------------------
         // メニュー
         //--------------------------
-        private void mnuAbout_Click(object sender, EventArgs e) { }                 // [15/15]
 
         private void mnuAccBook_Click(object sender, EventArgs e)
         {
@@ -44,7 +44,6 @@ namespace mom10
         {
             openBank();
         }
-        private void mnuBottomPrice_Click(object sender, EventArgs e) { }           // [13/15]
 
         private void mnuCardCheck_Click(object sender, EventArgs e)
         {
@@ -56,8 +55,6 @@ namespace mom10
         {
             openIncome();
         }
-        private void mnuMacro_Click(object sender, EventArgs e) { }                 // [13/15]
-        private void mnuMonAuto_Click(object sender, EventArgs e) { }               // [13/15]
 
         private void mnuMove_Click(object sender, EventArgs e)
         {
@@ -74,7 +71,6 @@ namespace mom10
         {
             openSalary();
         }
-        private void mnuShopCalc_Click(object sender, EventArgs e) { }              // [13/15]
         private void mnuSystemAny_Click(object sender, EventArgs e) { }             // [8/15]
         private void mnuSystemBank_Click(object sender, EventArgs e) { }            // [8/15]
         private void mnuSystemCard_Click(object sender, EventArgs e) { }            // [8/15]
@@ -83,7 +79,6 @@ namespace mom10
         private void mnuSystemHinmei_Click(object sender, EventArgs e) { }          // [8/15]
         private void mnuSystemKomoku_Click(object sender, EventArgs e) { }          // [8/15]
         private void mnuSystemShop_Click(object sender, EventArgs e) { }            // [8/15]
-        private void mnuUsedMemo_Click(object sender, EventArgs e) { }              // [13/15]
 
         //--------------------------
         // 月カレンダー（DragDrop/DragOver/ssCalenHead_ButtonClicked/Change は [6/15]、他は [5/15]）
@@ -97,13 +92,11 @@ namespace mom10
         {
             openBank();
         }
-        private void tbBottomPrice_Click(object sender, EventArgs e) { }            // [13/15]
 
         private void tbCardcheck_Click(object sender, EventArgs e)
         {
             openCardcheck();
         }
-        private void tbCredit_Click(object sender, EventArgs e) { }                 // [13/15]
 
         private void tbIncome_Click(object sender, EventArgs e)
         {
@@ -114,10 +107,6 @@ namespace mom10
         {
             openAccBook(0, 0);
         }
-        private void tbMonAuto_Click(object sender, EventArgs e) { }                // [13/15]
-        private void tbPrint_Click(object sender, EventArgs e) { }                  // [15/15]
-        private void tbPrintCalendar_Click(object sender, EventArgs e) { }          // [15/15]
-        private void tbPrintSchedule_Click(object sender, EventArgs e) { }          // [15/15]
 
         private void tbReceipt_Click(object sender, EventArgs e)
         {
@@ -128,14 +117,12 @@ namespace mom10
         {
             openSalary();
         }
-        private void tbShopCalc_Click(object sender, EventArgs e) { }               // [13/15]
         private void tbSystem_Click(object sender, EventArgs e) { }                 // [8/15]
 
         private void tbTrans_Click(object sender, EventArgs e)
         {
             openMove();
         }
-        private void tbUsedMemo_Click(object sender, EventArgs e) { }               // [13/15]
 
         //--------------------------
         // 補助処理
@@ -144,9 +131,8 @@ namespace mom10
         /* 子画面（口座残高など非モーダルの画面）を閉じる。exit のときはメイン画面も閉じて終了する */
         private void all_close(bool exit)
         {
-            for (int i = Application.OpenForms.Count - 1; i >= 0; i--)
+            foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
             {
-                Form f = Application.OpenForms[i];
                 if (f == this || f == Splash || f.Modal || f is frmProgress || f is frmMessageBoard) continue;
                 f.Close();
             }
@@ -156,7 +142,6 @@ namespace mom10
             }
         }
 
-        private void openPrint(int mode) { }                                        // [15/15]
 
         /* 同じ種類の画面が開いていれば前に出して true */
         private bool CheckFormExist(string formTypeName)
@@ -172,7 +157,6 @@ namespace mom10
             return false;
         }
 
-        private void openMonAuto() { }                                              // [13/15]
 
 
         /* 0列以外の列幅（INI [Style] Main_CW_n、未保存なら金額の標準幅）。下の小計グリッドも同じ幅にそろえる */

@@ -10,6 +10,7 @@ namespace mom10
     /// <summary>
     /// 表の印刷プレビュー。CopySheet で表の見えている列の見出し・入力のある行・見えているフッター行の文字を写し取り、
     /// 題名と副題を付けてプレビューを出す。「印刷」でプリンタを選んで印刷する。
+    /// プレビューは印刷と同じ描き方で A4 の紙の絵に描く（プリンタが無くても見られる）。
     /// 列幅は colWidths の見本文字列の幅（空ならその列の画面の幅）で、用紙の幅に収まらなければ縮める。
     /// </summary>
     public class frmPrint : Form
@@ -20,7 +21,7 @@ namespace mom10
         private Button btnNext;
         private Button btnClose;
         private Label lblPage;
-        private PrintPreviewControl ppcView;
+        private PictureBox picPage;
         private PrintDocument pdSheet;
 
         string title = "", subtitle = "";
@@ -31,6 +32,8 @@ namespace mom10
         float[] screenWidths;
         int nextLine;                                    // 次のページの最初の明細行
         int pageCount;
+        readonly List<Bitmap> pages = new List<Bitmap>();   // プレビューの各ページ（1/100 インチ＝1 ドット）
+        int pageNo;
 
         public frmPrint()
         {
@@ -46,14 +49,14 @@ namespace mom10
             btnNext = new Button { Name = "btnNext", Text = "▶", Location = new Point(224, 4), Size = new Size(36, 26) };
             btnClose = new Button { Name = "btnClose", Text = "閉じる", Location = new Point(274, 4), Size = new Size(90, 26), DialogResult = DialogResult.Cancel };
             pdSheet = new PrintDocument();
-            ppcView = new PrintPreviewControl { Name = "ppcView", Dock = DockStyle.Fill, Document = pdSheet, AutoZoom = true };
+            picPage = new PictureBox { Name = "picPage", Dock = DockStyle.Fill, SizeMode = PictureBoxSizeMode.Zoom, BackColor = Color.DimGray };
             btnPrint.Click += new EventHandler(btnPrint_Click);
             btnPrev.Click += new EventHandler(btnPrev_Click);
             btnNext.Click += new EventHandler(btnNext_Click);
             pdSheet.BeginPrint += new PrintEventHandler(pdSheet_BeginPrint);
             pdSheet.PrintPage += new PrintPageEventHandler(pdSheet_PrintPage);
             pnlTool.Controls.AddRange(new Control[] { btnPrint, btnPrev, lblPage, btnNext, btnClose });
-            Controls.Add(ppcView);
+            Controls.Add(picPage);
             Controls.Add(pnlTool);
             CancelButton = btnClose;
             ClientSize = new Size(640, 720);
@@ -94,7 +97,7 @@ namespace mom10
                 for (int r = 0; r < sheet.ColumnFooter.Rows.Count; r++)
                     if (sheet.ColumnFooter.Rows[r].Visible) { lines.Add(CopyRow(sheet.ColumnFooter.Cells, r, cols)); footCount++; }
             Font = M10.m10d.sfont ?? Font;
-            ppcView.InvalidatePreview();
+            MakePages();
             M10.ShowDialog(this, owner);
         }
 
@@ -183,27 +186,51 @@ namespace mom10
             }
         }
 
+        // 余白 1 インチの A4 に全ページを描く
+        private void MakePages()
+        {
+            foreach (Bitmap b in pages) b.Dispose();
+            pages.Clear();
+            pdSheet_BeginPrint(pdSheet, new PrintEventArgs());
+            PrintPageEventArgs e;
+            do
+            {
+                var b = new Bitmap(827, 1169);
+                b.SetResolution(100, 100);
+                using (Graphics g = Graphics.FromImage(b))
+                {
+                    g.Clear(Color.White);
+                    e = new PrintPageEventArgs(g, new Rectangle(100, 100, 627, 969), new Rectangle(0, 0, 827, 1169), null);
+                    pdSheet_PrintPage(pdSheet, e);
+                }
+                pages.Add(b);
+            } while (e.HasMorePages);
+            ShowPage(0);
+        }
+
+        private void ShowPage(int n)
+        {
+            pageNo = n;
+            picPage.Image = pages[n];
+            lblPage.Text = (n + 1) + " / " + pages.Count;
+        }
+
         private void btnPrev_Click(object sender, EventArgs e)
         {
-            if (ppcView.StartPage > 0) ppcView.StartPage--;
-            ShowPageNo();
+            if (pageNo > 0) ShowPage(pageNo - 1);
         }
 
         private void btnNext_Click(object sender, EventArgs e)
         {
-            if (ppcView.StartPage < pageCount - 1) ppcView.StartPage++;
-            ShowPageNo();
+            if (pageNo < pages.Count - 1) ShowPage(pageNo + 1);
         }
 
-        private void ShowPageNo()
+        protected override void OnFormClosed(FormClosedEventArgs e)
         {
-            lblPage.Text = (ppcView.StartPage + 1) + " / " + pageCount;
-        }
-
-        protected override void OnShown(EventArgs e)
-        {
-            base.OnShown(e);
-            ShowPageNo();
+            picPage.Image = null;
+            foreach (Bitmap b in pages) b.Dispose();
+            pages.Clear();
+            base.OnFormClosed(e);
         }
     }
 }

@@ -547,6 +547,8 @@ namespace mom10
                 if (f.ShowDialog(this) != DialogResult.OK) return;
                 dg.EndEdit();
                 dg.BindingContext[dt].EndCurrentEdit();
+                // 名称のない新しい行(一覧の空行に触れただけのもの)は保存しない
+                foreach (DataRow r in dt.Select("Title IS NULL OR Title = ''", "", DataViewRowState.Added)) dt.Rows.Remove(r);
             }
             foreach (DataRow r in dt.Select("", "", DataViewRowState.Deleted))
             {

@@ -576,6 +576,7 @@ namespace mom10
             if (r1 == r) return;
             itemKomoku data1 = (itemKomoku)sssKomoku.Rows[r1].Tag;
             itemKomoku data2 = (itemKomoku)sssKomoku.Rows[r].Tag;
+            if (data2 != null) { data1 = M10.m10d.getKomoku(data1.komoku); data2 = M10.m10d.getKomoku(data2.komoku); }   // 追加した直後は下の行の Tag の表示順が古い
             // A drop onto a blank row (Tag null) is ignored.
             if (data2 != null)  // 空白行以外なら
             {

@@ -150,7 +150,7 @@ namespace ADODB
             if (Regex.IsMatch(s, @"^\s*(CREATE\s+TABLE|ALTER\s+TABLE)\b", RegexOptions.IgnoreCase))
             {
                 s = Regex.Replace(s, @"\bAUTOINCREMENT\b(\s+CONSTRAINT\s+\w+)?(\s+PRIMARY\s+KEY)?", "INTEGER PRIMARY KEY AUTOINCREMENT", RegexOptions.IgnoreCase);
-                s = Regex.Replace(s, @"\b((?:Text|Char|VarChar)\s*\(\s*\d+\s*\)|LongText|Memo)", "$1 COLLATE NOCASE", RegexOptions.IgnoreCase);
+                s = Regex.Replace(s, @"(?<![\[\w])((?:Text|Char|VarChar)\s*\(\s*\d+\s*\)|LongText|Memo)(?![\w\]])", "$1 COLLATE NOCASE", RegexOptions.IgnoreCase);
                 s = Regex.Replace(s, @"\bDateTime\b", "OADATE", RegexOptions.IgnoreCase);
                 s = Regex.Replace(s, @"\bALTER\s+TABLE\s+(\S+)\s+ADD\s+(?!COLUMN)", "ALTER TABLE $1 ADD COLUMN ", RegexOptions.IgnoreCase);
             }

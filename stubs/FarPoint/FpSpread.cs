@@ -584,8 +584,15 @@ namespace FarPoint.Win.Spread
             EditModeOn?.Invoke(this, EventArgs.Empty);
         }
 
+        /// <summary>Focus going to a control outside the grid ends the edit (the text goes into the cell).</summary>
+        protected override void OnLeave(EventArgs e)
+        {
+            StopEditing(false, false);
+            base.OnLeave(e);
+        }
+
         /// <summary>Closes the editor: the text goes into the cell (unless cancelled), then Change and EditModeOff.</summary>
-        internal void StopEditing(bool cancel)
+        internal void StopEditing(bool cancel, bool refocus = true)
         {
             var ed = editor;
             if (ed == null) return;
@@ -594,11 +601,11 @@ namespace FarPoint.Win.Spread
             bool inSheet = r < S.RowCount && c < S.ColumnCount;
             object v = cancel ? editOld : editType.Parse(ed is FpCombo cb && cb.DropDownStyle == ComboBoxStyle.DropDownList ? (string)cb.SelectedItem : ed.Text);
             bool changed = !cancel && inSheet && Show(v) != Show(editOld);
-            bool focus = ed.ContainsFocus;
+            bool focus = refocus && ed.ContainsFocus;
             Controls.Remove(ed);
             if (IsHandleCreated) BeginInvoke((Action)ed.Dispose); else ed.Dispose();
-            if (focus) Focus();
             if (inSheet) S.Cells[r, c].Value = v;
+            if (focus) Focus();
             Invalidate();
             if (changed) Change?.Invoke(this, new ChangeEventArgs(null, r, c));
             EditModeOff?.Invoke(this, EventArgs.Empty);

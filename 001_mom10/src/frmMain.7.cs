@@ -71,14 +71,19 @@ namespace mom10
         {
             openSalary();
         }
-        private void mnuSystemAny_Click(object sender, EventArgs e) { }             // [8/15]
-        private void mnuSystemBank_Click(object sender, EventArgs e) { }            // [8/15]
-        private void mnuSystemCard_Click(object sender, EventArgs e) { }            // [8/15]
-        private void mnuSystemData_Click(object sender, EventArgs e) { }            // [8/15]
-        private void mnuSystemEmoney_Click(object sender, EventArgs e) { }          // [8/15]
-        private void mnuSystemHinmei_Click(object sender, EventArgs e) { }          // [8/15]
-        private void mnuSystemKomoku_Click(object sender, EventArgs e) { }          // [8/15]
-        private void mnuSystemShop_Click(object sender, EventArgs e) { }            // [8/15]
+        /* 環境設定を tab のページで開く。変更があったら（OK）画面を作り直す */
+        private void openSystem(frmSystem.Tab tab)
+        {
+            if (M10.frmSystemOpen(tab, this) == DialogResult.OK) datawakeup();
+        }
+        private void mnuSystemAny_Click(object sender, EventArgs e) { openSystem(frmSystem.Tab.Any); }
+        private void mnuSystemBank_Click(object sender, EventArgs e) { openSystem(frmSystem.Tab.Bank); }
+        private void mnuSystemCard_Click(object sender, EventArgs e) { openSystem(frmSystem.Tab.Card); }
+        private void mnuSystemData_Click(object sender, EventArgs e) { openSystem(frmSystem.Tab.Data); }
+        private void mnuSystemEmoney_Click(object sender, EventArgs e) { openSystem(frmSystem.Tab.Emoney); }
+        private void mnuSystemHinmei_Click(object sender, EventArgs e) { openSystem(frmSystem.Tab.Hinmei); }
+        private void mnuSystemKomoku_Click(object sender, EventArgs e) { openSystem(frmSystem.Tab.Komoku); }
+        private void mnuSystemShop_Click(object sender, EventArgs e) { openSystem(frmSystem.Tab.Shop); }
 
         //--------------------------
         // 月カレンダー（DragDrop/DragOver/ssCalenHead_ButtonClicked/Change は [6/15]、他は [5/15]）
@@ -117,7 +122,7 @@ namespace mom10
         {
             openSalary();
         }
-        private void tbSystem_Click(object sender, EventArgs e) { }                 // [8/15]
+        private void tbSystem_Click(object sender, EventArgs e) { openSystem(frmSystem.Tab.None); }
 
         private void tbTrans_Click(object sender, EventArgs e)
         {

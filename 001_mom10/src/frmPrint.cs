@@ -147,6 +147,7 @@ namespace mom10
             }
             float k = total > m.Width ? m.Width / total : 1f;
             for (int i = 0; i < w.Length; i++) w[i] *= k;
+            if (k < 1f) f = new Font(f.FontFamily, f.Size * k);   // 列が収まらないときは字も縮める
 
             y = DrawLine(g, lines[0], w, m.Left, y, lh, f, true);
             int body = lines.Count - headCount - footCount;

@@ -101,16 +101,28 @@ namespace mom10
         /* 月計：締め月ごとの金額と、atday の年度計 */
         private void set_monthmode()
         {
+            set_months(1, 4);
+        }
+
+        /* 予算：締め月ごとの予算と年度予算（最後の列） */
+        private void set_budgetsmode()
+        {
+            set_months(2, 6);
+        }
+
+        /* 締め月ごとに mmode の金額、最後の列に atday の年度の ymode の金額 */
+        private void set_months(int mmode, int ymode)
+        {
             DateTime[] ms = monthlist();
             setcols(ms.Length + 1);
-            DataTable t = M10.m10d.GetCalc(ms[0], ms[ms.Length - 1].AddDays(1), 1);
+            DataTable t = M10.m10d.GetCalc(ms[0], ms[ms.Length - 1].AddDays(1), mmode);
             for (int i = 0; i < ms.Length; i++)
             {
-                setmonthdata(i + 1, ms[i], monthcaption(ms[i]), 1, t);
+                setmonthdata(i + 1, ms[i], monthcaption(ms[i]), mmode, t);
             }
             t.Dispose();
             DateTime y = yearkey(focusday);
-            setmonthdata(ms.Length + 1, y, M10.m10d.getCalendarYearString(y, "", "年") + "度計", 4, null);
+            setmonthdata(ms.Length + 1, y, M10.m10d.getCalendarYearString(y, "", "年") + "度計", ymode, null);
             endgrid();
         }
 
@@ -128,22 +140,6 @@ namespace mom10
                 setmonthdata(i + 1, y, M10.m10d.getCalendarYearString(y, "", "年") + "度", 4, t);
             }
             t.Dispose();
-            endgrid();
-        }
-
-        /* 予算：締め月ごとの予算と年度予算（最後の列） */
-        private void set_budgetsmode()
-        {
-            DateTime[] ms = monthlist();
-            setcols(ms.Length + 1);
-            DataTable t = M10.m10d.GetCalc(ms[0], ms[ms.Length - 1].AddDays(1), 2);
-            for (int i = 0; i < ms.Length; i++)
-            {
-                setmonthdata(i + 1, ms[i], monthcaption(ms[i]), 2, t);
-            }
-            t.Dispose();
-            DateTime y = yearkey(focusday);
-            setmonthdata(ms.Length + 1, y, M10.m10d.getCalendarYearString(y, "", "年") + "度計", 6, null);
             endgrid();
         }
 

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using mom10;
 using Xunit;
 
-// Ledger lists and account views ([10/15]): account book, account balances, account detail, card check, salary.
+// Ledger lists and account views: account book, account balances, account detail, card check, salary.
 // Each test works on a new ledger made from the template, with a bank, a card paid from it and three entries.
 public class AccountViewTests : IDisposable
 {

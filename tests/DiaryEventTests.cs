@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using mom10;
 using Xunit;
 
-// Diary, annual events, notebook, purchase mail, calculator and graph ([14/15]), opened from the main window's menus.
+// Diary, annual events, notebook, purchase mail, calculator and graph, opened from the main window's menus.
 // Each test works on a new ledger made from the template.
 public class DiaryEventTests : IDisposable
 {

@@ -10,7 +10,7 @@ using FarPoint.Win.Spread;
 using mom10;
 using Xunit;
 
-// Entering amounts in the main window ([6/15]): typing into the grid (daily and budget views), budget copy and
+// Entering amounts in the main window: typing into the grid (daily and budget views), budget copy and
 // event icons on the calendar. Each test starts the main window on a new ledger made from the template.
 public class DirectInputTests : IDisposable
 {

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using mom10;
 using Xunit;
 
-// Importing statements ([12/15]): CSV through a column template, OFX, a LINE talk history and a FeliCa card read
+// Importing statements: CSV through a column template, OFX, a LINE talk history and a FeliCa card read
 // through the reader stand-in (MOM10_FELICA_CARD). Each test works on a new ledger made from the template.
 public class ImportTests : IDisposable
 {

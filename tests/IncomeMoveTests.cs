@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using mom10;
 using Xunit;
 
-// Income, transfers and balance settings ([9/15]): frmIncome, frmMove, frmZanset on a new ledger made from the
+// Income, transfers and balance settings: frmIncome, frmMove, frmZanset on a new ledger made from the
 // template, with two bank accounts and an e-money card. Each entry must show in the month's totals (calc) and in
 // the accounts' balances (getTotal, as the sub-total rows and frmBank read them).
 public class IncomeMoveTests : IDisposable

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using mom10;
 using Xunit;
 
-// Ledger files ([11/15]): the File menu and toolbar on a running main window, dialogs answered as a user would.
+// Ledger files: the File menu and toolbar on a running main window, dialogs answered as a user would.
 public class LedgerFileTests : IDisposable
 {
     readonly string dir = Path.Combine(Path.GetTempPath(), "mom10file" + Guid.NewGuid().ToString("N")) + "\\";

@@ -9,7 +9,7 @@ using Mono.Data.Sqlite;
 using mom10;
 using Xunit;
 
-// Ledgers on SQLite ([2/15]): the jobs of M10data itself on a ledger file made from the template m9mst.dat.
+// Ledgers on SQLite: the jobs of M10data itself on a ledger file made from the template m9mst.dat.
 public class LedgerTests : IDisposable
 {
     readonly M10data m;

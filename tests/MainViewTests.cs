@@ -6,7 +6,7 @@ using C1.Win.C1FlexGrid;
 using mom10;
 using Xunit;
 
-// The main window's views ([5/15]): calendar, week (日計), month, year, budgets and diagnosis, and moving through dates.
+// The main window's views: calendar, week (日計), month, year, budgets and diagnosis, and moving through dates.
 // Each test works on a new ledger made from the template (it starts on the 1st of this month) with a bank account and
 // entries on three days: pay 300,000 into the bank and food 1,000 in cash on the 3rd, food 2,500 on the 4th, and
 // 4,000 of another expense on the 5th of next month.

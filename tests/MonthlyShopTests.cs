@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using mom10;
 using Xunit;
 
-// Monthly automatic entries, instalments, shop totals, lowest prices and usage records ([13/15]): frmMonAuto,
+// Monthly automatic entries, instalments, shop totals, lowest prices and usage records: frmMonAuto,
 // frmMacro, frmShopCalc, frmBottomPrice, frmUsedMemo on a new ledger made from the template, with a bank and a
 // card paid from it.
 public class MonthlyShopTests : IDisposable

@@ -12,7 +12,7 @@ using mom10;
 using Xunit;
 using Timer = System.Windows.Forms.Timer;
 
-// Printing, help, about, registration and updates ([15/15]). Each test works on a new ledger made from the template
+// Printing, help, about, registration and updates. Each test works on a new ledger made from the template
 // (it starts on the 1st of this month) with pay 300,000 into the bank and food 1,000 in cash on the 3rd and food 2,500
 // on the 4th. Printing is checked on the lines frmPrint's preview draws; the desktop opener is a script on PATH that
 // writes down what it was asked to open, and the update server a listener on 127.0.0.1.

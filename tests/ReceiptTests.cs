@@ -9,7 +9,7 @@ using FarPoint.Win.Spread;
 using mom10;
 using Xunit;
 
-// Receipt entry ([7/15]): frmReceipt on a new ledger made from the template, with a bank account, two labelled
+// Receipt entry: frmReceipt on a new ledger made from the template, with a bank account, two labelled
 // items and two labelled shops. Lines are typed through the grid's cell editors as the keyboard does; saving must
 // book each line (and the tax line) into the month's totals once.
 public class ReceiptTests : IDisposable

@@ -9,7 +9,7 @@ using FarPoint.Win.Spread;
 using mom10;
 using Xunit;
 
-// The settings window ([8/15]): each tab's jobs through frmSystem's own handlers, on a ledger made from the template.
+// The settings window: each tab's jobs through frmSystem's own handlers, on a ledger made from the template.
 public class SettingsTests : IDisposable
 {
     readonly string dir = Path.Combine(Path.GetTempPath(), "mom10set" + Guid.NewGuid().ToString("N")) + "\\";

@@ -5,7 +5,7 @@ using System.Linq;
 using mom10;
 using Xunit;
 
-// Access SQL on SQLite ([2/15]): each rewrite rule of the OleDb replacement (database.md §5), run through M10data's
+// Access SQL on SQLite: each rewrite rule of the OleDb replacement (database.md §5), run through M10data's
 // own DBExec/GetTable on a ledger made from the template, must give the answer Jet gives.
 public class SqlRewriteTests : IDisposable
 {

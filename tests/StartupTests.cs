@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using mom10;
 using Xunit;
 
-// The program starts ([4/15]): the main window's Load with its start-up dialogs answered as a user would.
+// The program starts: the main window's Load with its start-up dialogs answered as a user would.
 public class StartupTests : IDisposable
 {
     // the code tells a path from a bare ledger name by a backslash, so the data folder ends with one

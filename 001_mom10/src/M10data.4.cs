@@ -257,9 +257,10 @@ namespace mom10
         }
 
         /// <summary>
-        /// Groups are appended in a fixed order: income, account transfer, expense, charge, coupon,
-        /// cash flow. Within a group, dsprow order is kept. Transfer-type groups appear only when
-        /// at least one bank2=0 account exists, and coupons only when there are two or more.
+        /// Groups are appended in a fixed order: income, account withdrawal (ACCEX), expense, charge,
+        /// account balance (ACCOUT), account deposit (ACCIN). Within a group, dsprow order is kept.
+        /// Account groups appear only when at least one bank2=0 account exists, ACCOUT only when
+        /// there are two or more.
         /// </summary>
         public itemKomoku[] makeKomokuList(KomokuListMode mode)
         {
@@ -336,7 +337,7 @@ namespace mom10
                 {
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
-                        if (Convert.ToInt32(dt.Rows[i]["ctype"]) == (int)itemKomoku.Ctype.ACCOUT) // COUPON/CASHFLOW are no ctype: 2 and 3 are the ones not listed above
+                        if (Convert.ToInt32(dt.Rows[i]["ctype"]) == (int)itemKomoku.Ctype.ACCOUT)
                         {
                             kl.Add(new itemKomoku((int)dt.Rows[i]["komoku"],
                                 (int)dt.Rows[i]["komoku2"],

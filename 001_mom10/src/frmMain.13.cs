@@ -1,5 +1,5 @@
 /*
- * The main window's import entries ([12/15]): File ▸ Import (CSV, OFX, LINE, FeliCa) and the
+ * The main window's import entries: File ▸ Import (CSV, OFX, LINE, FeliCa) and the
  * FeliCa toolbar button. The menu items carry the kind in their Tag; openImport opens the import
  * window (frmImport) for that kind.
  */

@@ -1,5 +1,5 @@
 /*
- * The main window's printing and about box ([15/15]). Printing copies what a view shows into a
+ * The main window's printing and about box. Printing copies what a view shows into a
  * sheet and opens frmPrint's preview on it: the item grid's shown rows with fgSub's totals and
  * balances as the footer (the screen, the month view 月計 or the year view 年計), the month
  * calendar of atday with the month's income and expense, and the year events (schedule) of atday's

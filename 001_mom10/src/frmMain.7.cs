@@ -1,9 +1,7 @@
 /*
- * The main window's wired handlers and helpers that no other piece holds. The start-up ones are
- * written out here: all_close, set_colwidth, setYearDispMode, setToolbar, frmMain_Shown,
- * openRestore (as far as start-up needs it) and CheckFormExist. Handlers whose menu twin or
- * launcher is present forward to it. The others stand with the members their callers use and are
- * filled by the issue named above each group ([5/15] views … [15/15] printing).
+ * The main window's wired handlers and helpers that no other piece holds: frmMain_Shown, the
+ * menu and toolbar handlers whose menu twin or launcher is present (they forward to it), and the
+ * helpers all_close, CheckFormExist, set_colwidth, setToolbar and setYearDispMode.
  */
 using System;
 using System.Data;
@@ -16,11 +14,7 @@ namespace mom10
     public partial class frmMain : Form
     {
         //--------------------------
-        // グリッドのイベント（[5/15] 画面表示）
-        //--------------------------
-
-        //--------------------------
-        // フォームのイベント（Activated/Deactivate/Resize は [5/15]）
+        // フォームのイベント
         //--------------------------
 
 
@@ -84,10 +78,6 @@ namespace mom10
         private void mnuSystemHinmei_Click(object sender, EventArgs e) { openSystem(frmSystem.Tab.Hinmei); }
         private void mnuSystemKomoku_Click(object sender, EventArgs e) { openSystem(frmSystem.Tab.Komoku); }
         private void mnuSystemShop_Click(object sender, EventArgs e) { openSystem(frmSystem.Tab.Shop); }
-
-        //--------------------------
-        // 月カレンダー（DragDrop/DragOver/ssCalenHead_ButtonClicked/Change は [6/15]、他は [5/15]）
-        //--------------------------
 
         //--------------------------
         // ツールバー

@@ -1,5 +1,5 @@
 /*
- * The main window's views ([5/15]). set_main draws the view of mainmode around atday: the month
+ * The main window's views. set_main draws the view of mainmode around atday: the month
  * calendar (ssCalen), or the item grid fgMain with the balance list fgSub under it — 日計 (the week
  * of atday day by day and its total), 月計 (months and the year total), 年計 (YearLine years), 予算
  * (monthly budgets and the year budget) and 診断 (this month against its budget and past months).

@@ -356,7 +356,7 @@ namespace mom10
                 var row1 = (itemKomoku)sssKomoku.ActiveRow.Tag;
                 if (row1 != null)
                 {
-                    // Rows whose ctype is above OUT cannot be moved. An item cannot move down into
+                    // Rows above EXPENSE cannot be moved. An item cannot move down into
                     // the sub-items that follow it. It also cannot move up into the sub-items of
                     // the item above.
                     if (row1.ctype > itemKomoku.Ctype.EXPENSE)
@@ -531,8 +531,8 @@ namespace mom10
             sssKomoku.Rows.Count = dbdata.Length;
             for (int i = 0; i < dbdata.Length; i++)
             {
-                // Total rows span both columns. Only top-level items (komoku2 == 0) get a name in
-                // column 1. Rows above OUT are locked from renaming.
+                // Rows of ctype SUBIN and above span both columns. Only top-level items (komoku2 == 0)
+                // get a name in column 1. Rows above EXPENSE are locked from renaming.
                 if (dbdata[i].ctype >= itemKomoku.Ctype.SUBIN)
                 {
                     sssKomoku.Cells[i, 0].Value = dbdata[i].komokuname;

@@ -60,7 +60,7 @@ namespace mom10
             itemKomoku komoku = (itemKomoku)sssKomoku.Rows[clickpos.Row].Tag;       // データを取得
             // Blank rows carry no Tag and cannot be dragged.
             if (komoku == null) return;
-            // Only rows whose ctype is at most SISAN_M can start a drag. Other rows leave
+            // Only income and expense rows can start a drag. Other rows leave
             // komokuDrag unchanged.
             if (komoku.ctype <= itemKomoku.Ctype.EXPENSE)   // 家計簿は固定なので抜ける
             {

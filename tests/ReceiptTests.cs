@@ -105,7 +105,7 @@ public class ReceiptTests : IDisposable
         ss.ActiveSheet.SetActiveCell(r, c);
         ss.EditMode = true;
         if (ss.EditingControl is ComboBox cb && cb.DropDownStyle == ComboBoxStyle.DropDownList) cb.SelectedItem = text;
-        else ss.EditingControl.Text = text;
+        else { ss.EditingControl.Text = ""; foreach (char ch in text) ss.EditingControl.Text += ch; }   // key by key
         ss.EditMode = false;
     }
 
@@ -268,11 +268,11 @@ public class ReceiptTests : IDisposable
     }
 
     [Fact]
-    public void PrintShowsThePreviewOfTheReceipt()
+    public void PrintShowsThePreviewOfTheSavedReceipt()
     {
-        var f = Open();
-        Find<TextBox>(f, "txShop2").Text = "まるや";
-        Line(f, 0, "牛乳", "食費", "", "198", "2", "10%");
+        var f = Enter();
+        Answer(DialogResult.OK);
+        Menu(f, "mnuHistory").DropDownItems[0].PerformClick();
         string title = null; Size page = Size.Empty; List<string[]> lines = null;
         Answer(new Action<Form>(p =>
         {
@@ -284,7 +284,21 @@ public class ReceiptTests : IDisposable
         Assert.Contains("まるや", title);
         Assert.Equal(new Size(827, 1169), page);                          // one A4 page
         Assert.Contains("396", lines.Single(l => l.Contains("牛乳")));
-        Assert.Contains((396 + m.TaxRound(396 * 0.1)).ToString(), lines.Last()); // the total footer
+        Assert.Contains("食費", lines.Single(l => l.Contains("牛乳")));             // the category's name, not its number
+        Assert.Contains((2036 + m.TaxRound(2036 * 0.1)).ToString("#,0"), lines.Last()); // the total footer
+    }
+
+    [Fact]
+    public void AnUnknownItemWithOnlyAnAmountIsAskedAboutOnceAndGetsThePriceFromTheAmount()
+    {
+        var f = Open();
+        Answer(DialogResult.No);                                               // asked once, when the item is entered
+        Type(f, 0, Hinmei, "牛乳");
+        Type(f, 0, Komoku, "食費");
+        Type(f, 0, Outgo, "250");
+        Type(f, 0, Hinmei, "牛乳");                                             // typed again unchanged: not asked again
+        Find<Button>(f, "btnAdd").PerformClick();
+        Assert.Equal(1, Count("memo='牛乳' AND quantity=1 AND price=250 AND money=250"));
     }
 
     [Fact]

@@ -632,34 +632,22 @@ namespace mom10
             ((FpSpread)sender).StartCellEditing(null, false);
         }
 
-        private static FpSpread editSpread;
-        private static ChangeEventHandler editChange;
-
         /// <summary>
-        /// While a cell is edited, every keystroke that changes the text reaches onChange (not
-        /// only the end of editing), and the last key is kept in EditKeyCode.
+        /// While a cell is edited, the last key is kept in EditKeyCode. The form's change handler
+        /// (onChange) is not run on each key: the grid's Change event runs it with the committed
+        /// value, after Enter or leaving the cell.
         /// </summary>
         public static void ss_EditModeOn(FpSpread ss, ChangeEventHandler onChange)
         {
-            editSpread = ss;
-            editChange = onChange;
             Control ec = ss.EditingControl;
             if (ec == null) return;
             ec.KeyDown -= EditKeyDown;
             ec.KeyDown += EditKeyDown;
-            ec.TextChanged -= EditTextChanged;
-            ec.TextChanged += EditTextChanged;
         }
 
         private static void EditKeyDown(object sender, KeyEventArgs e)
         {
             EditKeyCode = e.KeyCode;
-        }
-
-        private static void EditTextChanged(object sender, EventArgs e)
-        {
-            if (editSpread == null || sender != editSpread.EditingControl) return;
-            editChange(editSpread, new ChangeEventArgs(null, editSpread.ActiveSheet.ActiveRowIndex, editSpread.ActiveSheet.ActiveColumnIndex));
         }
         #endregion
 

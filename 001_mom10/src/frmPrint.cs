@@ -101,14 +101,14 @@ namespace mom10
             M10.ShowDialog(this, owner);
         }
 
-        // 1 行の文字。数値は桁区切りにして右寄せの列にする
+        // 1 行の文字。数値は桁区切りにして右寄せの列にする（コンボのセルは見えている文字）
         private string[] CopyRow(Cells cells, int r, List<int> cols)
         {
             string[] s = new string[cols.Count];
             for (int i = 0; i < cols.Count; i++)
             {
                 object v = cells[r, cols[i]].Value;
-                if (v != null && !(v is string) && !(v is DateTime) && !(v is bool) && v is IConvertible)
+                if (v != null && !(v is string) && !(v is DateTime) && !(v is bool) && v is IConvertible && !(cells[r, cols[i]].CellType is FarPoint.Win.Spread.CellType.ComboBoxCellType))
                 {
                     s[i] = Convert.ToDecimal(v).ToString("#,0.##");
                     rightAlign[i] = true;

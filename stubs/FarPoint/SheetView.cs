@@ -365,11 +365,11 @@ namespace FarPoint.Win.Spread
                 for (int c = 0; c < columnCount; c++) Cells[toRow + r, toColumn + c].Value = vals[r, c];
         }
 
-        /// <summary>Copies the active row's cell texts, tab separated, to the clipboard.</summary>
+        /// <summary>Copies the text of what the selection covers to the clipboard: this grid selects the active cell alone.</summary>
         public void ClipboardCopy()
         {
-            if (ActiveRow == null) return;
-            Clipboard.SetText(string.Join("\t", Enumerable.Range(0, Columns.Count).Select(c => Cells[activeRow, c].Text)));
+            if (ActiveCell == null) return;
+            Clipboard.SetDataObject(ActiveCell.Text, true);
         }
     }
 

@@ -209,6 +209,55 @@ public class LedgerFileTests : IDisposable
     }
 
     [Fact]
+    public void BackupOntoTheOpenLedgerItselfIsRefused()
+    {
+        Start();
+        M10.m10d.writeDef("Memo", "残す");
+        int messages = 0;
+        answer = f =>
+        {
+            if (SaveAs(f, (dir + "家計簿.m10d").Replace('\\', '/'))) return true;     // as the dialog spells it
+            if (f.GetType().Name == "MessageBoxForm") messages++;
+            if (f.GetType() != typeof(Form)) return false;
+            f.DialogResult = DialogResult.Yes;      // 上書き保存
+            return true;
+        };
+        Menu("mnuDataBackup");
+        Assert.Equal(1, messages);                  // 同じファイル同士で上書きはできません
+        Assert.True(File.Exists(dir + "家計簿.m10d"));
+        Assert.Equal("残す", M10.m10d.getDefStr("Memo"));
+    }
+
+    [Fact]
+    public void LedgerInTheDefaultDataFolderIsShownByNameAndGetsARestorePoint()
+    {
+        M10.m10d.writeIniString("Setup", "DataFolder", "");
+        M10.m10d = new M10data();
+        Assert.False(M10.m10d.CreateDB("既定", M10.m10d.GetDataTemplate().DocumentElement));
+        M10.m10d.CloseDB(true);
+        M10.m10d.LastDataName = "既定";
+        Start();
+        Assert.EndsWith(" - 既定", main.Text);
+        M10.m10d.writeDef("Memo", "閉じたとき");
+        main.Close();
+        Assert.True(Directory.GetDirectories(M10.m10d.getRPointFolder(), "既定__*").Length > 0);
+    }
+
+    [Fact]
+    public void RestorePointsOfALedgerOutsideTheDataFolderCanBeListed()
+    {
+        string outside = dir + "外\\別口.m10d";
+        Directory.CreateDirectory(dir + "外");
+        File.Copy(dir + "家計簿.m10d", outside);
+        Start();
+        Run(() => Assert.True(M10.m10d.OpenDB(outside)));
+        answer = f => { if (f is frmRPoint) { f.DialogResult = DialogResult.Cancel; return true; } return false; };
+        Menu("mnuRPoint");
+        Assert.Contains("frmRPoint", shown);
+        Assert.True(M10.m10d.CheckOpenDB());
+    }
+
+    [Fact]
     public void RestorePointMadeOnClosingCanBeGoneBackTo()
     {
         Start();

@@ -484,9 +484,8 @@ namespace mom10
                 }
 
 
-                // Paths are compared with case, so the same file spelled differently is not caught
-                // here and is copied onto itself.
-                if (srcfilename == dstfilename)
+                // A copy onto itself would delete the file below, however the path is spelt.
+                if (string.Compare(Path.GetFullPath(srcfilename), Path.GetFullPath(dstfilename), true) == 0)
                 {
                     return true;
                 }
@@ -781,9 +780,9 @@ namespace mom10
                         {
                             srcfilename = DataFolder + srcfilename;
                         }
-                        // Overwriting the open data file with itself is refused. The comparison is
-                        // case-insensitive.
-                        if (srcfilename.ToUpper() == dstfilename.ToUpper())
+                        // Overwriting the open data file with itself is refused, however either path
+                        // is spelt.
+                        if (string.Compare(Path.GetFullPath(srcfilename), Path.GetFullPath(dstfilename), true) == 0)
                         {
                             MsgBox("同じファイル同士で上書きはできません。", MessageBoxButtons.OK, MessageBoxIcon.Warning, SoundItem.Talk_それはできないよ, MessageBoxDefaultButton.Button1);
                             return true;

@@ -307,6 +307,8 @@ namespace mom10
                 // trailing backslash, so callers can append file names directly.
                 DataFolder = M10.getPersonalFolder() + @"\家計簿マム10\";
             }
+            // Spelt as Path.GetDirectoryName(file) + "\\", the form the data name checks compare it with.
+            DataFolder = Path.GetDirectoryName(DataFolder + "_") + "\\";
 
 
             //週初め（週表示の起点 #FFバグ ,横の週計算と整合していなかった 20070417確認  JIS 日月火水木金土 0==月曜はじまり, 1==日曜起点 とします)

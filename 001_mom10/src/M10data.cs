@@ -794,7 +794,7 @@ namespace mom10 {
         // ・データフォルダの設定
         //=============================================================================
         public void setDataFolder(string folder) {
-            DataFolder = folder;
+            DataFolder = System.IO.Path.GetDirectoryName(folder + "_") + "\\";     // the spelling of Path.GetDirectoryName(file) + "\\"
             writeIniString("Setup", "DataFolder", DataFolder);
 
             if (System.IO.Directory.Exists(folder) == false) {

@@ -19,7 +19,7 @@ namespace mom10
         public frmRPoint()
         {
             InitializeComponent();
-            string name = M10.m10d.DataName;
+            string name = Path.GetFileNameWithoutExtension(M10.m10d.DataName);
             string[] dirs = Directory.GetDirectories(M10.m10d.getRPointFolder(), name + "__*");
             Array.Sort(dirs);
             Array.Reverse(dirs);

@@ -14,6 +14,8 @@ namespace mom10
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            // An error in a window's handler is reported and the program goes on, as the .NET Framework's own dialog does.
+            Application.ThreadException += (s, e) => MessageBox.Show("エラーが発生しました。\n" + e.Exception.Message, M10.mytitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
             M10.m10d = new M10data();
             frmSplash splash = new frmSplash();
             splash.Show();

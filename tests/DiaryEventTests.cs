@@ -36,7 +36,8 @@ public class DiaryEventTests : IDisposable
 
     void Set(string field, object v) { typeof(frmMain).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(main, v); }
     object Get(string field) { return typeof(frmMain).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main); }
-    void Menu(string handler) { typeof(frmMain).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { null, EventArgs.Empty }); }
+    void Call(string method, params object[] a) { typeof(frmMain).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, a); }
+    void Menu(string handler) { Call(handler, null, EventArgs.Empty); }
     static T Find<T>(Control f, string name) where T : Control { return (T)f.Controls.Find(name, true)[0]; }
     static void Click(Control f, string button) { Find<Button>(f, button).PerformClick(); }
     static T Open<T>() where T : Form { return Application.OpenForms.OfType<T>().Single(); }
@@ -68,8 +69,11 @@ public class DiaryEventTests : IDisposable
     [Fact]
     public void DiaryWithWeatherAndPictureIsFoundByTextAndMarkedOnTheCalendar()
     {
+        Call("datawakeup", false);      // the calendar as the opened ledger shows it, on the month of day
+        Set("mainmode", M10data.MainModeNum.カレンダー);
+        Set("atday", day);
+        Call("set_main");
         var sheet = ((FarPoint.Win.Spread.FpSpread)Get("ssCalen")).ActiveSheet;
-        sheet.Cells[0, 0].Value = new clsCalenCell(day);
         string pic = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".png");
         using (var b = new Bitmap(800, 600)) b.Save(pic);
         OnDialog<frmDiary>(f =>
@@ -92,6 +96,16 @@ public class DiaryEventTests : IDisposable
         Assert.Equal(640, m.getDiaryPicture(day).Width);
         Assert.Contains(Enumerable.Range(0, sheet.RowCount).SelectMany(r => Enumerable.Range(0, sheet.ColumnCount).Select(c => sheet.Cells[r, c].Value)),
             v => v is clsCalenCell cc && cc.DateValue == day && cc.diary.title == "運動会");
+        // the title is drawn on its line above the day's icon strip (inside the black frame of the chosen day)
+        var ss = (FarPoint.Win.Spread.FpSpread)Get("ssCalen");
+        int at = (day - ((clsCalenCell)sheet.Cells[0, 0].Value).DateValue).Days;
+        Rectangle rc = ss.GetCellRectangle(0, 0, at / 7, at % 7);
+        using (var bmp = new Bitmap(ss.Width, ss.Height))
+        {
+            ss.DrawToBitmap(bmp, new Rectangle(0, 0, ss.Width, ss.Height));
+            int strip = rc.Y + ((clsCalenCell)sheet.Cells[0, 0].CellType).IconY - ss.GetCellRectangle(0, 0, 5, 6).Y, line = rc.Y + (strip - rc.Y) * 2 / 3;
+            Assert.Contains(Enumerable.Range(line, strip - line).SelectMany(y => Enumerable.Range(rc.X + 4, rc.Width - 8).Select(x => bmp.GetPixel(x, y))), p => p.R + p.G + p.B < 150);
+        }
 
         // found by its text from another day, and opening the hit shows it
         int hits = -1;
@@ -142,6 +156,7 @@ public class DiaryEventTests : IDisposable
             Click(f, "btnOK");
         });
         Menu("mnuYearEvents_Click");
+        Assert.Equal("誕生日", ((FarPoint.Win.Spread.SheetView)Get("sssCalenHead")).Cells[0, 3].Value);     // the month's note in the calendar header
         DataRow r = m.GetYearEvent(new DateTime(day.Year, day.Month, 1)).Rows[0];
         Assert.Equal("誕生日", r["memo1"]);
         Assert.Equal(cake, Convert.ToInt32(r["icon1"]));

@@ -124,6 +124,7 @@ namespace mom10
                 fheight = (r.Height - iconsize) / 3;
 
                 dtr.Y = dtr.Y + Convert.ToInt32(fheight);
+                dtr.Height = Convert.ToInt32(fheight);
                 //背景色
                 g.FillRectangle(backbrush, r2);
                 Point s1 = new Point(r.X, r.Y);

@@ -172,7 +172,7 @@ namespace mom10
             endgrid();
         }
 
-        /* カレンダー：atday の月の6週分。各日の収入・支出、祝日、日記、写真 */
+        /* カレンダー：atday の月の6週分。各日の収入・支出、祝日、日記、写真と、見出しにその月の行事メモ */
         private void set_calendar()
         {
             DateTime m1 = new DateTime(atday.Year, atday.Month, 1);
@@ -221,6 +221,10 @@ namespace mom10
             sssC.SetActiveCell(a / 7, a % 7);
             sssCalenHead.Cells[0, 0].Value = M10.m10d.getCalendarYearString(m1, "", "年");
             sssCalenHead.Cells[1, 0].Value = m1.Month + "月";
+            DataTable ye = M10.m10d.GetYearEvent(m1);
+            for (int i = 0; i < CALENMEMOCELL.Length; i++)
+                sssCalenHead.Cells[CALENMEMOCELL[i] / 10, CALENMEMOCELL[i] % 10].Value = ye.Rows.Count > 0 ? M10.NZ(ye.Rows[0]["memo" + (i + 1)]) : "";
+            ye.Dispose();
             sssCalenHead.Cells[1, 9].Value = din;
             sssCalenHead.Cells[2, 9].Value = dout;
             set_calencalc(atday);

@@ -36,8 +36,8 @@ namespace mom10
             btnNext.Click += (s, e) => setupstat(TopMonth.AddYears(1));
             pnlGraph.Paint += (s, e) => Draw(e.Graphics, pnlGraph.ClientRectangle);
             pnlGraph.Resize += (s, e) => pnlGraph.Invalidate();
+            ClientSize = new Size(640, 400);    // 先に大きさを決めてから置く（下・右に付けたものがずれないように）
             Controls.AddRange(new Control[] { btnPrev, lblYear, btnNext, pnlGraph });
-            ClientSize = new Size(640, 400);
             ShowInTaskbar = false;
             StartPosition = FormStartPosition.CenterParent;
             Name = "frmGraph";

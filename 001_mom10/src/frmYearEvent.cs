@@ -49,9 +49,9 @@ namespace mom10
             dgvEvent.DragDrop += new DragEventHandler(dgvEvent_DragDrop);
             dgvEvent.KeyDown += new KeyEventHandler(dgvEvent_KeyDown);
             dgvEvent.CellValueChanged += (s, e) => { if (e.RowIndex >= 0 && e.ColumnIndex > 0 && e.ColumnIndex % 2 == 0) setValue(e.RowIndex, "memo" + (e.ColumnIndex / 2), Convert.ToString(dgvEvent[e.ColumnIndex, e.RowIndex].Value)); };
+            ClientSize = new Size(820, 411);    // 先に大きさを決めてから置く（下・右に付けたものがずれないように）
             Controls.AddRange(new Control[] { nudYear, lblYear, btnIcon, dgvEvent, btnOK, btnCancel });
             CancelButton = btnCancel;
-            ClientSize = new Size(820, 411);
             MinimizeBox = false;
             ShowInTaskbar = false;
             StartPosition = FormStartPosition.CenterParent;

@@ -199,12 +199,15 @@ public class DiaryEventTests : IDisposable
         Assert.Equal("数量", m.GetNotebook(no, 2).Rows[0]["fldname"]);
         DataRow r = m.GetNoteData(no, 0, "").Rows.Cast<DataRow>().Single();
         Assert.Equal(new object[] { "牛乳", "2本" }, new[] { r["Col1"], r["Col2"] });
+        g["Col2", 0].Value = "3本";     // the row just written is changed and saved again
+        Click(f, "btnSave");
+        Assert.Equal("3本", m.GetNoteData(no, 0, "").Rows[0]["Col2"]);
 
         // removing the first column moves the second one into its place
         g.CurrentCell = g["Col1", 0];
         OnDialog<Form>(d => d.DialogResult = DialogResult.Yes);
         Click(f, "btnColDel");
-        Assert.Equal("2本", m.GetNoteData(no, 0, "").Rows[0]["Col1"]);
+        Assert.Equal("3本", m.GetNoteData(no, 0, "").Rows[0]["Col1"]);
         Assert.Equal("数量", g.Columns.Cast<DataGridViewColumn>().Single().HeaderText);
     }
 

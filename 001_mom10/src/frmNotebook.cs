@@ -43,8 +43,8 @@ namespace mom10
             btnColDel.Click += new EventHandler(btnColDel_Click);
             btnColName.Click += new EventHandler(btnColName_Click);
             btnSave.Click += (s, e) => save();
+            ClientSize = new Size(720, 418);    // 先に大きさを決めてから置く（下・右に付けたものがずれないように）
             Controls.AddRange(new Control[] { lstNote, btnNew, btnDelete, dgvNote, btnRowAdd, btnColAdd, btnColDel, btnColName, btnSave });
-            ClientSize = new Size(720, 418);
             ShowInTaskbar = false;
             StartPosition = FormStartPosition.CenterParent;
             Name = "frmNotebook";
@@ -100,8 +100,10 @@ namespace mom10
             dgvNote.EndEdit();
             BindingContext[notedata].EndCurrentEdit();
             if (notedata.GetChanges() == null) return true;
+            bool added = notedata.GetChanges(DataRowState.Added) != null;
             M10.m10d.WriteNoteData(notedata);
             notedata.AcceptChanges();
+            if (added) showNote(noteno, true);     // 足した行は id を読み直す（そのまま直しても書けるように）
             return true;
         }
 

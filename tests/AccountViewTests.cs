@@ -31,7 +31,7 @@ public class AccountViewTests : IDisposable
         expense = m.getKomokuList(0, itemKomoku.Ctype.EXPENSE)[0].komoku;
         payday = m.getCalcDay(day, card, expense, "");
         Book(new itemKakei { iday = day, cday = day, komoku = income, money = 300000, memo = "給料", bank = bank.bank });
-        apple = Book(new itemKakei { iday = day, cday = day, komoku = expense, money = 1000, memo = "りんご", bank = m.GenkinNo });
+        apple = Book(new itemKakei { iday = day, cday = day, komoku = expense, money = 1000, memo = "りんご", bank = m.GenkinNo, quantity = 2, price = 500 });
         book = Book(new itemKakei { iday = day, cday = payday, komoku = expense, money = 5000, memo = "本", bank = card.bank, bank2 = m.getCardBank(card.bank, payday) });
     }
 
@@ -97,6 +97,7 @@ public class AccountViewTests : IDisposable
         g.Rows[0].Cells["memo"].Value = "青りんご";
         Click(f, "btnSave");
         Assert.Equal(1200, m.getKakei(apple).money);
+        Assert.Equal(600, m.getKakei(apple).price);          // 単価 = 金額 ÷ 数量, as the receipt window gives it
         Assert.Equal("青りんご", m.getKakei(apple).memo);
         Assert.Equal(-1200, Cash());
         Assert.Contains("支出 1,200円", Find<Label>(f, "lblTotal").Text);

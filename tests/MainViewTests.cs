@@ -64,6 +64,7 @@ public class MainViewTests : IDisposable
     object Get(string field) { return typeof(frmMain).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main); }
     void Set(string field, object v) { typeof(frmMain).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(main, v); }
     void Click(string item) { ((ToolStripItem)Get(item)).PerformClick(); }
+    static void Key(Control c, string on, EventArgs e) { typeof(Control).GetMethod(on, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { e }); }
     void Show(M10data.MainModeNum mode, DateTime day) { Set("mainmode", mode); Set("atday", day); Invoke(main, "set_main"); }
     C1FlexGrid Grid { get { return (C1FlexGrid)Get("fgMain"); } }
     C1FlexGrid Sub { get { return (C1FlexGrid)Get("fgSub"); } }
@@ -174,6 +175,34 @@ public class MainViewTests : IDisposable
         Assert.Equal(2000, Cell(Grid, Row(other), 6));      // 予算残高
         Assert.Equal("予算残高", Grid.Cols[6].Caption);
         Assert.Equal(m2, Grid.Cols[4].UserData);
+    }
+
+    // Space is let go in whichever control has the focus then: in the account book it opened, if it opened on the press.
+    [Fact]
+    public void SpaceOnAnItemOfADayOpensTheAccountBookOnThatDay()
+    {
+        Show(M10data.MainModeNum.日計, d2);
+        Grid.Row = Row(food);
+        Grid.Col = Col(d2);
+        bool up = false;
+        DateTime shown = DateTime.MinValue;
+        var t = new Timer { Interval = 100 };
+        t.Tick += (s, e) =>
+        {
+            var f = Application.OpenForms.OfType<frmAccBook>().FirstOrDefault(x => x.Visible);
+            if (f == null) return;
+            t.Stop();
+            if (!up) { up = true; Key(f.ActiveControl, "OnKeyUp", new KeyEventArgs(Keys.Space)); }
+            shown = ((DateTimePicker)f.Controls.Find("dteS", true)[0]).Value.Date;
+            f.Close();
+        };
+        t.Start();
+        var down = new KeyEventArgs(Keys.Space);
+        Key(Grid, "OnKeyDown", down);
+        if (!down.SuppressKeyPress) Key(Grid, "OnKeyPress", new KeyPressEventArgs(' '));
+        if (!up) { up = true; Key(Grid, "OnKeyUp", new KeyEventArgs(Keys.Space)); }
+        t.Dispose();
+        Assert.Equal(d2, shown);
     }
 
     [Fact]

@@ -2,7 +2,7 @@
 // members mom10 calls. It draws fixed rows/columns, cell text, images and style colours and an outline
 // (tree) column; a user selects a cell with the mouse or the arrow keys, opens/closes outline nodes by
 // clicking their box, resizes a column by dragging its header edge, scrolls, and (when AllowEditing is on)
-// types into a cell and commits with Enter. Events: KeyPress first, then ChangeEdit while typing and
+// types into a cell and commits with Enter. Events: KeyPress first (Space's when it is let go), then ChangeEdit while typing and
 // AfterEdit on commit; Before/AfterRowColChange and RowColChange when the current cell moves; AfterCollapse,
 // AfterScroll, AfterResizeColumn, CellChecked (a bool cell clicked while editing is allowed).
 // ColumnInfo is read as "count[,fixed]" (the number of columns and of fixed columns); StyleInfo is kept as text.
@@ -478,9 +478,19 @@ namespace C1.Win.C1FlexGrid
                 case Keys.PageDown: { int r = row; for (int i = 0; i < page; i++) r = Step(true, r, 1); Go(r, col); break; }
                 case Keys.F2: StartEdit(CellText(this[row, col])); break;
                 case Keys.C when e.Control && AutoClipboard: Clipboard.SetText(CellText(this[row, col])); break;
+                case Keys.Space: e.SuppressKeyPress = spaceDown = true; break;
                 default: return;
             }
             e.Handled = true;
+        }
+
+        // Space gives its KeyPress when it is let go: a window opened from KeyPress on the press would get the
+        // release, and Mono clicks the button focused there on that release alone.
+        bool spaceDown;
+        protected override void OnKeyUp(KeyEventArgs e)
+        {
+            base.OnKeyUp(e);
+            if (e.KeyCode == Keys.Space && spaceDown) { spaceDown = false; OnKeyPress(new KeyPressEventArgs(' ')); }
         }
 
         protected override void OnKeyPress(KeyPressEventArgs e)

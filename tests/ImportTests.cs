@@ -210,6 +210,8 @@ public class ImportTests : IDisposable
         Assert.Equal(d0, suica.startday);
         Assert.Equal(1800, Zan(suica.bank, d0.AddDays(2)));
         Assert.Equal(suica.bank, m.GetFelica("0102030405060708").bank);
+        var sub = (C1.Win.C1FlexGrid.C1FlexGrid)typeof(frmMain).GetField("fgSub", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(M10.frmmaster);
+        Assert.Contains(Enumerable.Range(0, sub.Rows.Count), r => (sub.Rows[r].UserData as itemBank)?.bank == suica.bank);    // its balance row at once
         Assert.Equal(1, m.DBExec("SELECT Count(*) FROM kakei WHERE comment='東京～新橋' AND shop='JR東日本' AND komoku=" + kotsu));
 
         // read again from the menu: the same account, every line marked

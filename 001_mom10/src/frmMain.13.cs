@@ -33,10 +33,13 @@ namespace mom10
         /* 取り込み画面を開く。tag は "CSV" "OFX" "LINE" "FeliCa" */
         private void openImport(string tag)
         {
+            int banks = M10.m10d.getBankList(itemBank.SelectBtype.ALL).Length;
             frmImport fm = new frmImport(tag);
             fm.ShowDialog(this);
             fm.Dispose();
-            checkEditChange();
+            // 口座が増えたとき（FeliCa）は口座の行とメニューから作り直す
+            if (M10.m10d.getBankList(itemBank.SelectBtype.ALL).Length != banks) datawakeup(false);
+            else checkEditChange();
         }
     }
 }

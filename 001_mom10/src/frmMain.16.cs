@@ -82,6 +82,7 @@ namespace mom10
                 var sv = new SheetView();
                 sv.ColumnCount = 7;
                 sv.RowCount = 18;
+                sv.Columns.Default.Width = 86;    // 7 列で用紙の幅：6 桁の金額も切れない
                 long mi = 0, mo = 0;
                 for (int i = 0; i < 42; i++)
                 {

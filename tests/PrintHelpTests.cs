@@ -157,6 +157,7 @@ public class PrintHelpTests : IDisposable
         };
         Assert.Equal("http://127.0.0.1:8/mom10/help/?topic=frmMain", open(() => M10.HelpView_KeyUp(main, new KeyEventArgs(Keys.F1))));
         Assert.Equal("", open(() => M10.HelpView_KeyUp(main, new KeyEventArgs(Keys.F2))));
+        Assert.Equal("http://127.0.0.1:8/mom10/help/?topic=frmMain", open(() => M10.HelpView_Click(Get("mnuHelp"), EventArgs.Empty)));    // この画面の解説
         Assert.Equal("http://127.0.0.1:8/mom10/help/?topic=" + Uri.EscapeDataString("目次"), open(() => Click("mnuHelpIndex")));
     }
 

@@ -221,9 +221,12 @@ namespace mom10
             HelpView(form.Name);
         }
 
+        /// <summary>Help on the form that holds the clicked item (a menu item, toolbar button or control), as F1 does.</summary>
         public static void HelpView_Click(object sender, EventArgs e)
         {
-            HelpView("目次");
+            object o = sender;
+            while (o is ToolStripItem t) o = (object)(t.Owner as ToolStripDropDown)?.OwnerItem ?? t.Owner;
+            if ((o as Control)?.FindForm() is Form f) HelpView(f);
         }
 
         /// <summary>F1 opens help on the form whose key it was.</summary>

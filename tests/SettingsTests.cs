@@ -95,6 +95,18 @@ public class SettingsTests : IDisposable
     }
 
     [Fact]
+    public void EarlierStartDateAddsThatMonthsPeriodBesideTheStartCash()
+    {
+        Open(frmSystem.Tab.Data);
+        DateTime d = M10.m10d.Startdate.AddMonths(-1);
+        Assert.False(Get<zNumeric>("nmeStartMoney").Bounds.IntersectsWith(Get<C1.Win.C1Input.C1DateEdit>("dteStartday").Bounds));    // both fields seen
+        Get<C1.Win.C1Input.C1DateEdit>("dteStartday").Value = d;
+        Assert.Equal(d, Get<SheetView>("sssCutday").Cells[0, 1].Value);
+        Reopen();
+        Assert.Equal(d.ToOADate(), Convert.ToDouble(M10.m10d.getCutdayTable2().Rows[0]["cutday"]));
+    }
+
+    [Fact]
     public void ClosingDayOfAMonthIsChanged()
     {
         Open(frmSystem.Tab.Data);

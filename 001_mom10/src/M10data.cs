@@ -868,8 +868,8 @@ namespace mom10 {
                     // forcereset skips this guard and the cached-range check below.
                     return;
                 }
-                // 月間集計が切り替わらない場合は計算しない。
-                if (_cutsd != _cuted && _cutsd <= cutday && cutday < _cuted) {
+                // 月間集計が切り替わらない場合は計算しない（開始日が変わったときは作り直す）。
+                if (_cutsd != _cuted && _cutsd <= cutday && cutday < _cuted && _cutsd == Startdate) {
                     return;
                 }
             }

@@ -356,7 +356,6 @@ namespace mom10
             this.nmeStartMoney.Size = new System.Drawing.Size(139, 17);
             this.nmeStartMoney.SpinButton = false;
             this.nmeStartMoney.TabIndex = 3;
-            this.nmeStartMoney.Tag = "rect:5,4,8,1";
             this.nmeStartMoney.Unit = "円";
             this.nmeStartMoney.Value = new decimal(new int[] {
             0,

@@ -373,6 +373,7 @@ namespace mom10
         }
         private void mnuHelp_Click(object sender, System.EventArgs e)
         {
+            M10.HelpView_Click(sender, e);
         }
         #endregion
         #region 個人設定

@@ -123,6 +123,10 @@ public class AccountViewTests : IDisposable
         Assert.Equal("-1,000", rows["現金"]);
         Assert.Equal("300,000", rows["みどり"]);
         Assert.Equal("299,000", rows["すべての残高"]);
+        Find<DateTimePicker>(f, "dteDay").Value = payday;        // the card paid from the bank: the cards' total is no part of the sum
+        rows = Find<DataGridView>(f, "dgvBank").Rows.Cast<DataGridViewRow>().ToDictionary(r => ((string)r.Cells[0].Value).Trim(), r => (string)r.Cells[1].Value);
+        Assert.Equal("-5,000", rows["カードの計"]);
+        Assert.Equal("294,000", rows["すべての残高"]);
     }
 
     [Fact]
@@ -175,5 +179,23 @@ public class AccountViewTests : IDisposable
         Assert.Equal(2, m.GetSalarySheet("給与").Rows.Count);
         Assert.Equal(init, (int)link.Rows[0]["bank"]);
         Assert.Equal(before + 244000, m.getTotal(day.AddDays(1), init * 8));
+    }
+
+    [Fact]
+    public void SalaryRowTypedIntoTheNewLineIsSavedAsPay()
+    {
+        var f = new frmSalary();
+        f.setupstat(day);
+        f.Show();
+        var g = Find<DataGridView>(f, "dgvSheet");
+        foreach (var (col, text) in new[] { (1, "基本給"), (2, "200,000") })
+        {
+            g.CurrentCell = g.Rows[0].Cells[col];          // typed as a user does: the first cell starts the new row
+            g.BeginEdit(true);
+            g.EditingControl.Text = text;
+            g.EndEdit();
+        }
+        Click(f, "btnSave");
+        Assert.Equal(200000, Convert.ToInt64(m.GetSalaryKakeiData(day, "給与").Rows[0]["money"]));
     }
 }

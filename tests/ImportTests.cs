@@ -223,6 +223,29 @@ public class ImportTests : IDisposable
         Assert.Equal(3, Entries());
     }
 
+    // An Edy history record: type (0x20 charge, 0x02 payment), serial, day since 2000-01-01 (x 2), amount and balance after it.
+    static string Edy(string type, int serial, int n, int amount, int remain) { return type + "00" + serial.ToString("X4") + ((d0.AddDays(n) - new DateTime(2000, 1, 1)).Days * 2).ToString("X4") + "0000" + amount.ToString("X8") + remain.ToString("X8"); }
+
+    [Fact]
+    public void EdyCardBooksItsChargeInAndItsPaymentsOut()
+    {
+        Environment.SetEnvironmentVariable("MOM10_FELICA_CARD", File("edy.txt", "system FE00\n110B 0 00000123456789ABCDEF000000000000\n1317 0 B80B0000000000000000000000000000\n170F 0 "
+            + Edy("02", 3, 2, 800, 3000) + "\n170F 1 " + Edy("02", 2, 1, 1200, 3800) + "\n170F 2 " + Edy("20", 1, 0, 5000, 5000) + "\n", Encoding.ASCII));
+        string[] money = null;
+        OnDialog<frmImport>(f =>
+        {
+            money = Find<DataGridView>(f, "dgvImport").Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["cMoney"].Value).ToArray();
+            Click(f, "btnImport");
+            f.Close();
+        }, f => Find<DataGridView>(f, "dgvImport").Rows.Count > 0);
+        Menu("tbFelica_Click");
+
+        Assert.Equal(new[] { "5,000", "-1,200", "-800" }, money);
+        itemBank edy = m.getBankList(itemBank.SelectBtype.EMONEY).Single();
+        Assert.Equal(0, edy.startmoney);
+        Assert.Equal(3000, Zan(edy.bank, d0.AddDays(2)));             // the card's own balance
+    }
+
     [Fact]
     public void NoReaderAndFilesOfTheWrongKindAreRefusedWithTheirMessage()
     {

@@ -104,6 +104,12 @@ public class IncomeMoveTests : IDisposable
         Assert.Equal(47000, Zan(bank2));
         Assert.Equal(3000, Zan(emoney));
         Assert.Equal(0, Month(itemKomoku.Ctype.SUBIN) + Month(itemKomoku.Ctype.SUBOUT));
+        Move(m.getBank(m.GenkinNo), emoney, 2000);                 // from cash too: a charge, paid by the cash
+        k = m.getKakei(m.GetTableValue("SELECT Max(id) FROM kakei"));
+        Assert.Equal(m.getChargeKomoku(), k.komoku);
+        Assert.Equal(m.GenkinNo.ToString(), k.utiwake);
+        Assert.Equal(5000, Zan(emoney));
+        Assert.Equal(-2000, m.getTotal(day.AddDays(1), m.GenkinNo * 8));
     }
 
     [Fact]

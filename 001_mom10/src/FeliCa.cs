@@ -575,17 +575,17 @@ namespace mom10
             for (int i = 0; i < 96; i += 16)
             {
                 bool valid = false;
-                // The amount is big-endian over bytes 8 to 11. For type 0x20 it is negated, so
-                // charges come out negative and payments positive.
+                // The amount is big-endian over bytes 8 to 11. For type 0x02 it is negated, so
+                // payments come out negative and charges positive.
                 long amount = fdata.DetailData[i + 8] * 0x1000000 + fdata.DetailData[i + 9] * 0x10000 + fdata.DetailData[i + 10] * 0x100 + fdata.DetailData[i + 11];
                 string str = "";
                 switch (fdata.DetailData[i])
                 {
                     case 0x20://チャージ・ポイントアップなど
-                        amount = -amount;
                         valid = true;
                         break;
                     case 0x02://支払い
+                        amount = -amount;
                         valid = true;
                         break;
                     case 0x04://ギフト

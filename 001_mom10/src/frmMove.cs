@@ -7,7 +7,7 @@ namespace mom10
     /// <summary>
     /// お金の移動。出金口座から入金口座へ金額を移す明細を一行書き、集計に足す(CalcSubtotal の資金集計に合わせる)。
     /// 口座から現金へは口座引出(bank=出金口座)、現金から口座へは口座預金(bank=入金口座)、電子マネーへはチャージ
-    /// (bank=電子マネー、内訳=出金口座の番号、bank3=支払う口座。カードはその引落口座)、ほかは口座振替
+    /// (bank=電子マネー、内訳=出金口座の番号、bank3=支払う口座。カードはその引落口座、現金は 0)、ほかは口座振替
     /// (bank=入金口座、内訳=出金口座の番号)。同じ口座どうしと金額のない移動は書かない。
     /// </summary>
     public partial class frmMove : Form
@@ -100,14 +100,14 @@ namespace mom10
                 k.komoku = M10.m10d.getBankOutKomoku();     // 口座引出
                 k.bank = from.bank;
             }
-            else if (from.bank == M10.m10d.GenkinNo)
-                k.komoku = M10.m10d.getBankInKomoku();      // 口座預金
             else if (to.btype == itemBank.Btype.EMONEY)
             {
                 k.komoku = M10.m10d.getChargeKomoku();      // チャージ
                 k.utiwake = from.bank.ToString();
-                k.bank3 = from.btype == itemBank.Btype.CARD ? M10.m10d.getCardBank(from.bank, k.cday) : from.bank;
+                k.bank3 = from.btype == itemBank.Btype.CARD ? M10.m10d.getCardBank(from.bank, k.cday) : from.bank == M10.m10d.GenkinNo ? 0 : from.bank;
             }
+            else if (from.bank == M10.m10d.GenkinNo)
+                k.komoku = M10.m10d.getBankInKomoku();      // 口座預金
             else
             {
                 k.komoku = M10.m10d.getMoveKomoku();        // 口座振替

@@ -177,6 +177,39 @@ public class DiaryEventTests : IDisposable
     }
 
     [Fact]
+    public void AnnualEventYearSpinnerClickedWithAChangeAsksOnceAndMovesOneYear()
+    {
+        int asked = 0;
+        decimal year = 0;
+        OnDialog<frmYearEvent>(f =>
+        {
+            f.SetMemo(day.Month, 1, "誕生日");
+            var nud = Find<NumericUpDown>(f, "nudYear");
+            Control spin = nud.Controls[0];     // ▲▼
+            // one click on ▲ as Mono passes it on: the pointer rests on it, the press, and 100 ms later the release, which a
+            // question box open by then takes (the spinner never sees it); the question is answered No
+            Action<int> mouse = msg => typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(spin, new object[] { Message.Create(spin.Handle, msg, (IntPtr)1, (IntPtr)(3 << 16 | 4)) });
+            Action<int> wait = n => { for (int i = 0; i < n; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); } };
+            Func<Form> box = () => Application.OpenForms.Cast<Form>().FirstOrDefault(d => d.GetType().Name == "MessageBoxForm");
+            var answer = new Timer { Interval = 300 };
+            answer.Tick += (s, e) => { if (box() != null) { asked++; box().DialogResult = DialogResult.No; } };
+            var up = new Timer { Interval = 100 };
+            up.Tick += (s, e) => { up.Stop(); if (box() == null) mouse(0x202); };
+            Cursor.Position = spin.PointToScreen(new Point(4, 3));
+            wait(10);
+            answer.Start(); up.Start();
+            mouse(0x201);
+            wait(75);
+            answer.Dispose();
+            year = nud.Value;
+            f.DialogResult = DialogResult.Cancel;
+        });
+        Menu("mnuYearEvents_Click");
+        Assert.Equal(1, asked);
+        Assert.Equal(day.Year + 1, year);
+    }
+
+    [Fact]
     public void NotebookPageKeepsRowsAndColumns()
     {
         Menu("mnuMemoNote_Click");

@@ -17,6 +17,7 @@ namespace mom10
         private DataGridView dgvEvent;
         private Button btnIcon, btnOK, btnCancel;
         private readonly DataTable[] months = new DataTable[12];
+        private bool held;      // ▲▼ を押したまま年が変わった（離してから読む）
 
         public frmYearEvent()
         {
@@ -42,7 +43,8 @@ namespace mom10
             dgvEvent.RowTemplate.Height = 24;
             btnOK = new Button { Name = "btnOK", Text = "OK", Location = new Point(636, 376), Size = new Size(84, 27), Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
             btnCancel = new Button { Name = "btnCancel", Text = "キャンセル", Location = new Point(728, 376), Size = new Size(84, 27), Anchor = AnchorStyles.Bottom | AnchorStyles.Right, DialogResult = DialogResult.Cancel };
-            nudYear.ValueChanged += (s, e) => showYear();
+            nudYear.ValueChanged += (s, e) => { if (!(held = nudYear.Controls[0].Capture)) showYear(); };     // 押したまま聞くと離したのが届かず、年が進み続ける
+            nudYear.Controls[0].MouseCaptureChanged += (s, e) => { if (held) { held = false; showYear(); } };
             btnIcon.Click += new EventHandler(btnIcon_Click);
             btnOK.Click += new EventHandler(btnOK_Click);
             dgvEvent.DragOver += (s, e) => e.Effect = e.Data.GetDataPresent(frmEventIcon.DataFormat) && slotAt(e.X, e.Y, out int r, out int k) ? DragDropEffects.Copy : DragDropEffects.None;

@@ -245,6 +245,26 @@ public class DiaryEventTests : IDisposable
     }
 
     [Fact]
+    public void NotebookRowDeletedWithTheDeleteKeyStaysDeletedAfterReopen()
+    {
+        Menu("mnuMemoNote_Click");
+        var f = Open<frmNotebook>();
+        Answer("買い物リスト");
+        Click(f, "btnNew");
+        var g = Find<DataGridView>(f, "dgvNote");
+        foreach (string s in new[] { "牛乳", "卵", "パン" }) { Click(f, "btnRowAdd"); g["Col1", g.RowCount - 1].Value = s; }
+        Click(f, "btnSave");
+        g.Focus();
+        g.CurrentCell = g["Col1", 1];       // a cell of 卵's row chosen, then Delete pressed
+        typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(g, new object[] { Message.Create(g.Handle, 0x100, (IntPtr)Keys.Delete, IntPtr.Zero) });
+        f.Close();
+
+        Menu("mnuMemoNote_Click");
+        g = Find<DataGridView>(Open<frmNotebook>(), "dgvNote");
+        Assert.Equal(new object[] { "牛乳", "パン" }, g.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Col1"].Value));
+    }
+
+    [Fact]
     public void PurchaseMemoIsKeptLineByLineForMail()
     {
         Menu("tbMemoMail_Click");

@@ -96,7 +96,6 @@ namespace mom10
             if (sheet.ColumnFooter.Visible)
                 for (int r = 0; r < sheet.ColumnFooter.Rows.Count; r++)
                     if (sheet.ColumnFooter.Rows[r].Visible) { lines.Add(CopyRow(sheet.ColumnFooter.Cells, r, cols)); footCount++; }
-            Font = M10.m10d.sfont ?? Font;
             MakePages();
             M10.ShowDialog(this, owner);
         }
@@ -128,7 +127,7 @@ namespace mom10
         {
             Graphics g = e.Graphics;
             Rectangle m = e.MarginBounds;
-            Font f = Font;
+            Font f = M10.m10d.sfont ?? Font;     // 表は画面の字で（窓のボタンは既定の字のまま、高さに収まるように）
             float lh = f.GetHeight(g) + 6;
             float y = m.Top;
             pageCount++;

@@ -254,7 +254,6 @@ public class DiaryEventTests : IDisposable
         var g = Find<DataGridView>(f, "dgvNote");
         foreach (string s in new[] { "牛乳", "卵", "パン" }) { Click(f, "btnRowAdd"); g["Col1", g.RowCount - 1].Value = s; }
         Click(f, "btnSave");
-        g.Focus();
         g.CurrentCell = g["Col1", 1];       // a cell of 卵's row chosen, then Delete pressed
         typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(g, new object[] { Message.Create(g.Handle, 0x100, (IntPtr)Keys.Delete, IntPtr.Zero) });
         f.Close();

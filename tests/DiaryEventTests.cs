@@ -177,6 +177,39 @@ public class DiaryEventTests : IDisposable
     }
 
     [Fact]
+    public void AnnualEventYearSpinnerClickedWithAChangeAsksOnceAndMovesOneYear()
+    {
+        int asked = 0;
+        decimal year = 0;
+        OnDialog<frmYearEvent>(f =>
+        {
+            f.SetMemo(day.Month, 1, "誕生日");
+            var nud = Find<NumericUpDown>(f, "nudYear");
+            Control spin = nud.Controls[0];     // ▲▼
+            // one click on ▲ as Mono passes it on: the pointer rests on it, the press, and 100 ms later the release, which a
+            // question box open by then takes (the spinner never sees it); the question is answered No
+            Action<int> mouse = msg => typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(spin, new object[] { Message.Create(spin.Handle, msg, (IntPtr)1, (IntPtr)(3 << 16 | 4)) });
+            Action<int> wait = n => { for (int i = 0; i < n; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); } };
+            Func<Form> box = () => Application.OpenForms.Cast<Form>().FirstOrDefault(d => d.GetType().Name == "MessageBoxForm");
+            var answer = new Timer { Interval = 300 };
+            answer.Tick += (s, e) => { if (box() != null) { asked++; box().DialogResult = DialogResult.No; } };
+            var up = new Timer { Interval = 100 };
+            up.Tick += (s, e) => { up.Stop(); if (box() == null) mouse(0x202); };
+            Cursor.Position = spin.PointToScreen(new Point(4, 3));
+            wait(10);
+            answer.Start(); up.Start();
+            mouse(0x201);
+            wait(75);
+            answer.Dispose();
+            year = nud.Value;
+            f.DialogResult = DialogResult.Cancel;
+        });
+        Menu("mnuYearEvents_Click");
+        Assert.Equal(1, asked);
+        Assert.Equal(day.Year + 1, year);
+    }
+
+    [Fact]
     public void NotebookPageKeepsRowsAndColumns()
     {
         Menu("mnuMemoNote_Click");
@@ -209,6 +242,25 @@ public class DiaryEventTests : IDisposable
         Click(f, "btnColDel");
         Assert.Equal("3本", m.GetNoteData(no, 0, "").Rows[0]["Col1"]);
         Assert.Equal("数量", g.Columns.Cast<DataGridViewColumn>().Single().HeaderText);
+    }
+
+    [Fact]
+    public void NotebookRowDeletedWithTheDeleteKeyStaysDeletedAfterReopen()
+    {
+        Menu("mnuMemoNote_Click");
+        var f = Open<frmNotebook>();
+        Answer("買い物リスト");
+        Click(f, "btnNew");
+        var g = Find<DataGridView>(f, "dgvNote");
+        foreach (string s in new[] { "牛乳", "卵", "パン" }) { Click(f, "btnRowAdd"); g["Col1", g.RowCount - 1].Value = s; }
+        Click(f, "btnSave");
+        g.CurrentCell = g["Col1", 1];       // a cell of 卵's row chosen, then Delete pressed
+        typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(g, new object[] { Message.Create(g.Handle, 0x100, (IntPtr)Keys.Delete, IntPtr.Zero) });
+        f.Close();
+
+        Menu("mnuMemoNote_Click");
+        g = Find<DataGridView>(Open<frmNotebook>(), "dgvNote");
+        Assert.Equal(new object[] { "牛乳", "パン" }, g.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Col1"].Value));
     }
 
     [Fact]

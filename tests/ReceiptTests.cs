@@ -100,8 +100,6 @@ public class ReceiptTests : IDisposable
     static void Type(Form f, int r, int c, string text)
     {
         var ss = Find<FpSpread>(f, "ssInput");
-        Application.DoEvents();                      // focus coming back after a box reopens the item cell's editor:
-        ss.EditMode = false;                         // it is closed as a move to another cell does
         ss.ActiveSheet.SetActiveCell(r, c);
         ss.EditMode = true;
         if (ss.EditingControl is ComboBox cb && cb.DropDownStyle == ComboBoxStyle.DropDownList) cb.SelectedItem = text;
@@ -314,5 +312,21 @@ public class ReceiptTests : IDisposable
         Type(f, 0, Unit, "150");
         Find<Button>(f, "btnAdd").PerformClick();
         Assert.Equal(1, Count("memo='牛乳' AND money=150"));
+    }
+
+    [Fact]
+    public void APriceTypedAfterANewItemIsRegisteredIsKept()
+    {
+        var f = Open();
+        var ss = Find<FpSpread>(f, "ssInput");
+        ss.EditingControl.Focus();                                             // the item cell's editor, open from the start
+        ss.EditingControl.Text = "牛乳";
+        Answer(DialogResult.Yes, "ぎゅうにゅう");                               // registered, with its reading
+        Sheet(f).SetActiveCell(0, Unit);                                       // as Return in the editor does
+        ss.EditMode = true;
+        ss.EditingControl.Text = "198";
+        ss.EditMode = false;
+        Assert.Equal("牛乳", Sheet(f).Cells[0, Hinmei].Text);
+        Assert.Equal(198m, Convert.ToDecimal(Sheet(f).Cells[0, Unit].Value));
     }
 }

@@ -601,11 +601,10 @@ namespace FarPoint.Win.Spread
             bool inSheet = r < S.RowCount && c < S.ColumnCount;
             object v = cancel ? editOld : editType.Parse(ed is FpCombo cb && cb.DropDownStyle == ComboBoxStyle.DropDownList ? (string)cb.SelectedItem : ed.Text);
             bool changed = !cancel && inSheet && Show(v) != Show(editOld);
-            bool focus = refocus && ed.ContainsFocus;
+            if (refocus && ed.ContainsFocus) Focus();           // from the editor to the grid: no Enter, as focus stays inside
             Controls.Remove(ed);
             if (IsHandleCreated) BeginInvoke((Action)ed.Dispose); else ed.Dispose();
             if (inSheet) S.Cells[r, c].Value = v;
-            if (focus) Focus();
             Invalidate();
             if (changed) Change?.Invoke(this, new ChangeEventArgs(null, r, c));
             EditModeOff?.Invoke(this, EventArgs.Empty);

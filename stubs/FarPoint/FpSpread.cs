@@ -610,6 +610,17 @@ namespace FarPoint.Win.Spread
             EditModeOff?.Invoke(this, EventArgs.Empty);
         }
 
+        /// <summary>Rows taken away from under the editor take it away too, unsaved and without events: its cell is gone.</summary>
+        internal void EndEditBelow(int rows)
+        {
+            var ed = editor;
+            if (ed == null || editRow < rows) return;
+            editor = null;
+            if (ed.ContainsFocus) Focus();
+            Controls.Remove(ed);
+            if (IsHandleCreated) BeginInvoke((Action)ed.Dispose); else ed.Dispose();
+        }
+
         /// <summary>A move from code ends an edit in another cell.</summary>
         internal void EndEditFor(int r, int c)
         {

@@ -72,6 +72,7 @@ namespace FarPoint.Win.Spread
             get => List.Count;
             set
             {
+                if (this == Sheet.Rows) Sheet.Owner?.EndEditBelow(value);
                 while (List.Count > value) List.RemoveAt(List.Count - 1);
                 while (List.Count < value) List.Add(new Row(this));
                 if (this == Sheet.Rows && Sheet.ActiveRowIndex >= value) Sheet.ActiveRowIndex = Math.Max(0, value - 1);

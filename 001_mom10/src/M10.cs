@@ -494,11 +494,11 @@ namespace mom10
             c.Region = new Region(gp);
         }
 
-        /// <summary>Default client size for a form without a saved position, centred on the main window.</summary>
+        /// <summary>Default client size for a form without a saved position: the designed size grown to the room asked for (its grid's), within the working area; centred on the main window.</summary>
         public static void setupWinPos(Form form, int width, int height)
         {
             Rectangle wa = Screen.GetWorkingArea(frmmaster ?? form);
-            form.ClientSize = new Size(Math.Min(width, wa.Width), Math.Min(height, wa.Height));
+            form.ClientSize = new Size(Math.Min(Math.Max(width, form.ClientSize.Width), wa.Width), Math.Min(Math.Max(height, form.ClientSize.Height), wa.Height));
             CenterOn(form, frmmaster != null ? frmmaster.Bounds : wa, wa);
         }
 

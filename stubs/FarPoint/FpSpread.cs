@@ -193,13 +193,13 @@ namespace FarPoint.Win.Spread
             int availH = ClientSize.Height - HeaderH - FooterH, availW = ClientSize.Width - HeaderW;
             bool v = VerticalScrollBarPolicy == ScrollBarPolicy.Always || VerticalScrollBarPolicy == ScrollBarPolicy.AsNeeded && rowsH > availH;
             bool h = HorizontalScrollBarPolicy == ScrollBarPolicy.Always || HorizontalScrollBarPolicy == ScrollBarPolicy.AsNeeded && colsW > availW - (v ? VerticalScrollBar.Width : 0);
-            int sw = VerticalScrollBar.Width, sh = HorizontalScrollBar.Height;
+            int sw = VerticalScrollBar.Width, sh = h ? SystemInformation.HorizontalScrollBarHeight : 0;    // hidden, it takes no height
             var vb = new Rectangle(ClientSize.Width - sw, 0, sw, ClientSize.Height - (h ? sh : 0));
             var hb = new Rectangle(0, ClientSize.Height - sh, ClientSize.Width - (v ? sw : 0), sh);
             if (VerticalScrollBar.Visible != v) VerticalScrollBar.Visible = v;
             if (HorizontalScrollBar.Visible != h) HorizontalScrollBar.Visible = h;
             if (v && VerticalScrollBar.Bounds != vb) VerticalScrollBar.Bounds = vb;
-            if (h && HorizontalScrollBar.Bounds != hb) HorizontalScrollBar.Bounds = hb;
+            if (HorizontalScrollBar.Bounds != hb) HorizontalScrollBar.Bounds = hb;
             VerticalScrollBar.Maximum = Math.Max(0, S.RowCount - 1); VerticalScrollBar.LargeChange = 1; VerticalScrollBar.Value = Math.Min(top, VerticalScrollBar.Maximum);
             HorizontalScrollBar.Maximum = Math.Max(0, S.ColumnCount - 1); HorizontalScrollBar.LargeChange = 1; HorizontalScrollBar.Value = Math.Min(left, HorizontalScrollBar.Maximum);
         }

@@ -329,4 +329,13 @@ public class ReceiptTests : IDisposable
         Assert.Equal("牛乳", Sheet(f).Cells[0, Hinmei].Text);
         Assert.Equal(198m, Convert.ToDecimal(Sheet(f).Cells[0, Unit].Value));
     }
+
+    [Fact]
+    public void HalfAYenOfTaxIsRoundedUpWhenRoundingToTheNearest()
+    {
+        m.TaxMode = 2;                                                         // 四捨五入
+        var f = Open();
+        Line(f, 0, "牛乳", "食費", "", "105", "1", "10%");
+        Assert.Equal(11, Convert.ToInt32(Find<FpSpread>(f, "sscTaxmo").ActiveSheet.Cells[1, 0].Value));
+    }
 }

@@ -253,7 +253,7 @@ namespace mom10 {
         }
 
         /// <summary>
-        /// 0 truncates, 1 rounds up and 2 uses Math.Round, which rounds halves to even. Any other
+        /// 0 truncates, 1 rounds up and 2 rounds to the nearest, halves away from zero. Any other
         /// mode leaves the value unrounded before the int cast, which drops the fraction.
         /// </summary>
         public int TaxRound(double tx) {
@@ -265,7 +265,7 @@ namespace mom10 {
                     tx = Math.Ceiling(tx);
                     break;
                 case 2:
-                    tx = Math.Round(tx);
+                    tx = Math.Round(tx, MidpointRounding.AwayFromZero);
                     break;
             }
             return (int)tx;

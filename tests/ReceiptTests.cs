@@ -338,4 +338,15 @@ public class ReceiptTests : IDisposable
         Line(f, 0, "牛乳", "食費", "", "105", "1", "10%");
         Assert.Equal(11, Convert.ToInt32(Find<FpSpread>(f, "sscTaxmo").ActiveSheet.Cells[1, 0].Value));
     }
+
+    [Fact]
+    public void TheTwentiethTemplateIsOverwrittenUnderItsOwnName()
+    {
+        for (int i = 0; i < 20; i++) m.writeDef("ReceiptTmpM_" + i, "現金\tt" + i);
+        var f = Open();
+        Find<TextBox>(f, "txShop2").Text = "かどや";
+        Answer("t19", DialogResult.Yes);                                       // 上書きしますか
+        Menu(f, "mnuTemplateSave").PerformClick();
+        Assert.Equal("かどや", m.getDefStr("ReceiptTmpS_19"));
+    }
 }

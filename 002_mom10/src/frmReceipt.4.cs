@@ -863,14 +863,12 @@ namespace mom10
                     MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information, M10data.SoundItem.Talk_おしらせだよ, MessageBoxDefaultButton.Button1);
             }
             int n;
-            int cnt = 0;
             // Slots 0 to 19 are scanned in order; the first empty slot or a same-name slot ends
             // the scan, and n is the slot that gets written.
             for (n = 0; n < 20; n++)
             {
                 string v = M10.m10d.getDefStr("ReceiptTmpM_" + n.ToString(), "");
                 if (v == "") break;
-                cnt++;
                 string[] vs = v.Split('\t');
                 // Overwrite only when the user agrees; No leaves every template as it was.
                 if (vs[1] == s)
@@ -887,9 +885,7 @@ namespace mom10
                     }
                 }
             }
-            // cnt counts the slots passed, including the one matched, so overwriting slot 19 with
-            // 20 templates stored is also refused.
-            if (cnt >= 20)
+            if (n >= 20)
             {
                 M10.m10d.MsgBox("テンプレートの設定は20個までです。",
                     MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning, M10data.SoundItem.Talk_それはできないよ, MessageBoxDefaultButton.Button1);

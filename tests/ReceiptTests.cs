@@ -349,4 +349,16 @@ public class ReceiptTests : IDisposable
         Menu(f, "mnuTemplateSave").PerformClick();
         Assert.Equal("かどや", m.getDefStr("ReceiptTmpS_19"));
     }
+
+    [Fact]
+    public void ALineWithoutATaxRateIsRefusedWithTheCursorOnTheRate()
+    {
+        var f = Open();
+        Type(f, 0, Komoku, "食費");
+        Type(f, 0, Outgo, "250");
+        Sheet(f).Cells[0, Tax].Text = "";
+        Find<Button>(f, "btnAdd").PerformClick();
+        Assert.Equal(0, Count("1"));
+        Assert.Equal(Tax, Sheet(f).ActiveColumnIndex);
+    }
 }

@@ -54,8 +54,7 @@ namespace mom10
                 if (sssInput.Cells[rr, ColTax].Text == "")
                 {
                     M10.m10d.MsgBoard("税率が選択されていない明細があります。税率を選択してください。", MessageBoxIcon.Warning, M10data.SoundItem.Talk_指定してね, 2000);
-                    // The tax error moves the cursor to the category column, not the tax column.
-                    sssInput.SetActiveCell(rr, ColKomoku);
+                    sssInput.SetActiveCell(rr, ColTax);
                     return;
                 }
                 cnt += 1;

@@ -30,7 +30,7 @@ namespace mom10
             ClientSize = new Size(680, 480);
             txtFind = new TextBox { Name = "txtFind", Location = new Point(56, 8), Size = new Size(160, 24) };
             rdoMoney = new RadioButton { Name = "rdoMoney", Text = "金額", Location = new Point(236, 10), AutoSize = true, Checked = true };
-            rdoPrice = new RadioButton { Name = "rdoPrice", Text = "単価", Location = new Point(300, 10), AutoSize = true };
+            rdoPrice = new RadioButton { Name = "rdoPrice", Text = "単価", Location = new Point(344, 10), AutoSize = true };
             dgvList = new DataGridView
             {
                 Name = "dgvList", Location = new Point(8, 40), Size = new Size(664, 250), Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right,

@@ -361,4 +361,30 @@ public class ReceiptTests : IDisposable
         Assert.Equal(0, Count("1"));
         Assert.Equal(Tax, Sheet(f).ActiveColumnIndex);
     }
+
+    [Fact]
+    public void TheTotalBoxShowsTheWholeTotalWithTheTaxColumnShown()
+    {
+        var f = Open();
+        var box = Find<FpSpread>(f, "sscTaxmo");
+        Rectangle total = box.GetCellRectangle(0, 0, 2, 0);                    // 合計, beside the footer's third row
+        Assert.True(Math.Min(total.Bottom, box.ClientSize.Height) - total.Top >= box.Font.Height, total + " in " + box.ClientSize);
+    }
+
+    [Fact]
+    public void APriceTypedIntoAClickedFilledCellReplacesIt()
+    {
+        var f = Open();
+        var items = Find<ListBox>(f, "lstHinmei");
+        items.Focus();
+        items.SelectedIndex = 0;
+        Find<Button>(f, "btnAddRow").PerformClick();                           // the item fills its price
+        var ss = Find<FpSpread>(f, "ssInput");
+        Sheet(f).SetActiveCell(0, Unit);
+        Rectangle c = ss.GetCellRectangle(0, 0, 0, Unit);
+        typeof(Control).GetMethod("OnMouseDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(ss, new object[] { new MouseEventArgs(MouseButtons.Left, 1, c.X + 5, c.Y + 5, 0) });
+        ((TextBox)ss.EditingControl).SelectedText = "210";                    // typed into the editor the click opened
+        ss.EditMode = false;
+        Assert.Equal(210m, Convert.ToDecimal(Sheet(f).Cells[0, Unit].Value));
+    }
 }

@@ -579,7 +579,7 @@ namespace FarPoint.Win.Spread
             Controls.Add(ed);
             ed.BringToFront();
             ed.Focus();
-            if (ed is TextBoxBase tb) { if (selectAll) tb.SelectAll(); else tb.SelectionStart = tb.TextLength; }
+            if (ed is TextBoxBase tb) { if (selectAll || EditModeReplace) tb.SelectAll(); else tb.SelectionStart = tb.TextLength; }
             Invalidate();
             EditModeOn?.Invoke(this, EventArgs.Empty);
         }

@@ -49,7 +49,8 @@ namespace FarPoint.Win.Spread
         internal float height = -1;
         internal Row(Rows owner) { this.owner = owner; }
         public int Index => owner.List.IndexOf(this);
-        public float Height { get => height >= 0 ? height : owner.Default == this ? 20 : owner.Default.Height; set { height = value; owner.Sheet.Touch(); } }
+        /// <summary>Unset, a row is as tall as the grid's font needs: its line and 7 pixels.</summary>
+        public float Height { get => height >= 0 ? height : owner.Default == this ? (owner.Sheet.Owner?.Font ?? Control.DefaultFont).Height + 7 : owner.Default.Height; set { height = value; owner.Sheet.Touch(); } }
         public bool Visible { get; set; } = true;
         public object Tag { get; set; }
         public void Remove() => owner.Remove(Index, 1);

@@ -51,6 +51,7 @@ namespace mom10
             btnShop2.Width = SystemInformation.VerticalScrollBarWidth;
             btnShop2.Height = txShop2.Height + 2;
             lstHinmei.Font = M10.m10d.sfont;
+            lstHinmei.ItemHeight = lstHinmei.Font.Height;      // Mono keeps the designed height after the font changes
             panel1.Width = btnFind.Right + 8;
             lblBank.Left = picCG.Right + picCG.Left;
             lblCday.Left = lblBank.Left;
@@ -426,6 +427,7 @@ namespace mom10
             // drop-down.
             pnlShop.Parent = this;
             lstShop.Font = M10.m10d.sfont;
+            lstShop.ItemHeight = lstShop.Font.Height;      // Mono keeps the designed height after the font changes
 
             tb = M10.m10d.GetLabelTable(2, 0);
             foreach (DataRow dr in tb.Rows)

@@ -238,13 +238,19 @@ public class SettingsTests : IDisposable
         Assert.Equal(bank, Convert.ToInt32(cb.Rows[0]["bank"]));
     }
 
-    [Fact]
-    public void ItemIsEditedSortedAndLabelled()
+    // The 品名 tab, once its background load has filled the grid.
+    SheetView OpenItems()
     {
         Open(frmSystem.Tab.Hinmei);
         var p = Get<ProgressBar>("progressBar6");
         for (int i = 0; i < 100 && p.Visible; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(50); }
-        var s = Get<SheetView>("sssHinmei");
+        return Get<SheetView>("sssHinmei");
+    }
+
+    [Fact]
+    public void ItemIsEditedSortedAndLabelled()
+    {
+        var s = OpenItems();
         int r = s.NonEmptyRowCount;
         s.Cells[r, 0].Text = "りんご";
         s.Cells[r, 2].Value = M10.m10d.getKomokuList(0, itemKomoku.Ctype.EXPENSE)[0].komoku;
@@ -267,6 +273,23 @@ public class SettingsTests : IDisposable
         };
         Handler("btnLabelEdit_Click", EventArgs.Empty);
         Assert.Equal(1, M10.m10d.GetLabelTable(1, "果物").Rows.Count);
+    }
+
+    [Fact]
+    public void AnItemShowsItsClassNameOrNothingWithoutAClass()
+    {
+        DataTable t = M10.m10d.GetLabelTable(0, -1);
+        DataRow l = t.NewRow();
+        l["LabelTarget"] = 1; l["LabelName"] = "果物"; l["LabelColor"] = 0xff8080; l["LabelPos"] = 1; l["Label2"] = 0;
+        t.Rows.Add(l);
+        int fruit = M10.m10d.UpdateDataTable(t, "Label");
+        int komoku = M10.m10d.getKomokuList(0, itemKomoku.Ctype.EXPENSE)[0].komoku;
+        M10.m10d.WriteHinmei(new itemHinmei { memo = "りんご", kana = "りんご", komoku = komoku, utiwake = "", LabelID = fruit, mday = DateTime.Today });
+        M10.m10d.WriteHinmei(new itemHinmei { memo = "石けん", kana = "せっけん", komoku = komoku, utiwake = "", mday = DateTime.Today });
+        var s = OpenItems();
+        var classes = Enumerable.Range(0, 2).ToDictionary(r => s.Cells[r, 0].Text, r => s.Cells[r, 1].Text);
+        Assert.Equal("果物", classes["りんご"]);
+        Assert.Equal("", classes["石けん"]);
     }
 
     [Fact]

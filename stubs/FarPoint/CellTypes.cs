@@ -156,6 +156,7 @@ namespace FarPoint.Win.Spread.CellType
             {
                 int i = Array.IndexOf(ItemData, s);
                 if (i >= 0 && i < Items.Length) return Items[i];
+                if (!Editable) return "";           // a fixed list shows no value that is none of its items
             }
             else if (EditorValue == EditorValue.Index && o is int n && n >= 0 && n < Items.Length) return Items[n];
             return s;

@@ -179,6 +179,12 @@ public class AccountViewTests : IDisposable
         Assert.Equal(2, m.GetSalarySheet("給与").Rows.Count);
         Assert.Equal(init, (int)link.Rows[0]["bank"]);
         Assert.Equal(before + 244000, m.getTotal(day.AddDays(1), init * 8));
+
+        f.Close();
+        f = new frmSalary();
+        f.setupstat(day);
+        f.Show();
+        Assert.Equal("差引支給額 244,000円", Find<Label>(f, "lblNet").Text);     // reopened, the net pay of the two rows
     }
 
     [Fact]

@@ -194,7 +194,7 @@ namespace mom10
 
 
         /// <summary>
-        /// Polls with a fixed system code and discards the returned IDm and PMm. Returns true when
+        /// Polls with a fixed system code and keeps the returned IDm and PMm for GetData. Returns true when
         /// polling fails.
         /// </summary>
         public bool PollingFelicaLite()
@@ -211,7 +211,7 @@ namespace mom10
             udtPolling.bytTimeSlot = 0;
 
             // 返値(カードのIDmとPMm)を受け取るバッファを用意する
-            StructureCardInformation udtCardInformation = new StructureCardInformation();
+            udtCardInformation = new StructureCardInformation();
 
             byte[] bytCardIdm = new byte[8];
 
@@ -245,7 +245,7 @@ namespace mom10
             StructurePolling udtPolling = new StructurePolling();
 
             // Pollingするカードのシステムコードを指定する
-            HandleContainer.gchSystemCode = GCHandle.Alloc(new byte[2], GCHandleType.Pinned);
+            HandleContainer.gchSystemCode = GCHandle.Alloc(new byte[] { 0xFF, 0xFF }, GCHandleType.Pinned);
             udtPolling.ptrSystemCode = HandleContainer.gchSystemCode.AddrOfPinnedObject();
 
             // タイムスロット(Polling命令のスロット、0, 1, 3, 7, 15)を指定する
@@ -298,9 +298,9 @@ namespace mom10
             felicaData.Pmm = Pmm;
             byte[] Data;
 
-            // GetData returns true on failure, so the negation here sets result to 1 only when the
+            // GetData returns true on failure, so result is set to 1 only when the
             // read fails.
-            if (!GetData(systemCdoe, ServiceCode, BlockSize, out Data))
+            if (GetData(systemCdoe, ServiceCode, BlockSize, out Data))
             {
                 result = 1;
             }
@@ -618,7 +618,7 @@ namespace mom10
                     FelicaDetail workdata = new FelicaDetail();
 
                     workdata.org = BitConverter.ToString(fdata.Idm).Replace("-","") + "-" + BitConverter.ToString(fdata.Pmm).Replace("-","");
-                    workdata.accid = cardno;
+                    workdata.accid = cardno.Substring(1);
                     workdata.acctype = "Edy";
                     workdata.trntype = "";
                     workdata.postdate = postdt;
@@ -788,9 +788,11 @@ namespace mom10
         /// </summary>
         private bool MakeDataSuica(FelicaRawData fdata, out FelicaData fd)
         {
-            // The station database is opened here and closed only at the end. An exception in
-            // between returns without closing it.
+            // The station database is opened here and closed at the end, also when an exception
+            // occurs in between.
             M10.m10d.OpenEmoneyDB();
+            try
+            {
 
             string cardno = "";
             for (int i = 0; i <= 7; i++)
@@ -1113,7 +1115,7 @@ namespace mom10
                                         case 0x04: // 入金(精算) 乗り継ぎ以外
                                         case 0x05:
                                         case 0x84:
-                                        case 0x95:
+                                        case 0x85:
                                             str = str + " 精算";
                                             break;
                                         case 0x06: // 窓出(精算)
@@ -1162,7 +1164,11 @@ namespace mom10
                 }
             }
 
-            M10.m10d.CloseEmoneyDB();
+            }
+            finally
+            {
+                M10.m10d.CloseEmoneyDB();
+            }
 
             if (fd.detail.Length == 0)
             {
@@ -1213,7 +1219,7 @@ namespace mom10
             fd.pointEnable = false;
             fd.detail = new FelicaDetail[0];
 
-            for (int i = 0; i < 304; i += 16)
+            for (int i = 0; i < 320; i += 16)
             {
                 string telegram = "";
                 string hinmei = "";
@@ -1313,6 +1319,8 @@ namespace mom10
 
                 }
             }
+
+            M10.m10d.CloseEmoneyDB();
 
             if (fd.detail.Length == 0)
             {
@@ -1436,7 +1444,7 @@ namespace mom10
 
                     FelicaDetail workdata = new FelicaDetail();
                     workdata.org = BitConverter.ToString(fdata.Idm).Replace("-","") + "-" + BitConverter.ToString(fdata.Pmm).Replace("-","");
-                    workdata.accid = waonno;
+                    workdata.accid = waonno.Substring(1);
                     workdata.acctype = FeliCa.CardType.WAON.ToString();
                     workdata.trntype = "";
                     workdata.postdate = postdt;
@@ -1467,7 +1475,7 @@ namespace mom10
                         fitid = fitid + "b";
                         workdata = new FelicaDetail();
                         workdata.org = BitConverter.ToString(fdata.Idm).Replace("-","") + "-" + BitConverter.ToString(fdata.Pmm).Replace("-","");
-                        workdata.accid = waonno;
+                        workdata.accid = waonno.Substring(1);
                         workdata.acctype = FeliCa.CardType.WAON.ToString();
                         workdata.trntype = "";
                         workdata.postdate = postdt;
@@ -1713,7 +1721,7 @@ namespace mom10
 
         /// <summary>
         /// Reads blockcount blocks, numbered from 0, from one service of the card last polled by
-        /// GetServiceList. Each block is 16 bytes. Returns true on failure; the buffer is still
+        /// GetServiceList or PollingFelicaLite. Each block is 16 bytes. Returns true on failure; the buffer is still
         /// returned, zero-filled.
         /// </summary>
         private bool GetData(int systemcode, int servicecode, int blockcount, out byte[] bytReadBlockData)

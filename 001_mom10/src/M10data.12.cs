@@ -554,6 +554,7 @@ namespace mom10
         {
             if (System.IO.File.Exists(fname))
             {
+                M10data m10a = null;
                 try
                 {
                     // Makes sure the target tables exist before copying. The four source tables
@@ -566,7 +567,7 @@ namespace mom10
 
                     // A second instance opens the older file so rows can be read from it while
                     // this one writes.
-                    M10data m10a = new M10data();
+                    m10a = new M10data();
                     if (m10a.tryDB(fname))
                     {
                         // diary
@@ -686,10 +687,13 @@ namespace mom10
                         }
 
                     }
-                    m10a.CloseDB(true);
                 }
                 catch (Exception)
                 { /* 気にしない気にしない */ }
+                finally
+                {
+                    if (m10a != null) m10a.CloseDB(true);
+                }
             }
             // This runs even when the file is missing, and it runs after the import, so the copied
             // codes are shifted too.

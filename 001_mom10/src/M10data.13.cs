@@ -216,7 +216,7 @@ namespace mom10
                     {
                         DBExec("DELETE monused FROM monused" + " WHERE usedid=" + t.Rows[0]["usedid"].ToString());
                     }
-                    else
+                    else if (t.Rows.Count > 1)
                     {
                         DBExec("DELETE monused FROM monused" + " WHERE usedid=" + t.Rows[1]["usedid"].ToString());
                     }

@@ -138,7 +138,7 @@ namespace mom10
                 dCutday = getCutdayTable();
                 DBExec("DELETE * FROM komokuTBL;", 0);
                 DBExec("DELETE * FROM utiwakeTBL;", 0);
-                DBExec("DELETE * FROM setup WHERE item Like 'M_*'", 0);
+                DBExec("DELETE * FROM setup WHERE item Like 'M[_]%'", 0);
                 // Every account's start day becomes the first of the current month, stored as an
                 // OLE Automation date.
                 DBExec("UPDATE bankTBL SET startday=" + new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).ToOADate().ToString(), 0);
@@ -337,7 +337,7 @@ namespace mom10
                 // file are not used.
                 if (Environment.Is64BitProcess)
                 {
-                    OldMDBConvert(cpdatafilename);
+                    ret = !OldMDBConvert(cpdatafilename);
                 }
                 else
                 {
@@ -500,9 +500,9 @@ namespace mom10
                     srcfilename = dstfilename;
                     dstfilename = x;
                 }
-                // File.Copy below runs without overwrite, so an existing target is deleted first.
-                // In mode 3 that target is the current data file.
-                if (File.Exists(dstfilename))
+                // An existing target is deleted first, except in mode 3, where it is the current
+                // data file and is left for File.Copy below to overwrite.
+                if (mode != 3 && File.Exists(dstfilename))
                 {
                     File.Delete(dstfilename);
                 }
@@ -511,7 +511,7 @@ namespace mom10
                 // finishes.
                 var result = Task.Run(() =>
                 {
-                    File.Copy(srcfilename, dstfilename);
+                    File.Copy(srcfilename, dstfilename, true);
                     return true;
 
                 }).Result;
@@ -588,6 +588,7 @@ namespace mom10
             bool retry = false;
             do
             {
+                retflg = false;
                 Process proc = new Process();
                 try
                 {
@@ -652,7 +653,7 @@ namespace mom10
                 // 32-bit cmd.exe with "start", so the retry runs under a separate shell. The loop
                 // runs at most twice, because retry flips each pass and only a failure on the
                 // first pass continues.
-                proexe32 = "/C start \"" + consolex86 + "\" \"" + datapath + "\"";
+                proexe32 = "/C start \"\" /wait \"" + consolex86 + "\" \"" + datapath + "\"";
                 consolex86 = Environment.GetFolderPath(Environment.SpecialFolder.SystemX86) + @"\cmd.exe";
                 retry = !retry;
             } while (retflg == true && retry == true);
@@ -697,8 +698,8 @@ namespace mom10
 
         public bool openBackup(bool reopen = true)
         {
-            // Returns true when cancelled or refused, and false once the backup is done. The
-            // result of CopyDB is not checked here.
+            // Returns true when cancelled or refused, and false once the backup is done. A failed
+            // CopyDB also returns true.
             SaveFileDialog dlg = new SaveFileDialog();
             string srcfilename = "";
             if (DataName == "")
@@ -794,11 +795,16 @@ namespace mom10
                 // true. OpenDB's size check passes false so it can reopen the file itself after
                 // compacting.
                 CloseDB(false);
-                CopyDB(dstfilename, 0);
+                bool copied = CopyDB(dstfilename, 0);
                 if (reopen)
                 {
                     OpenDB(M10.m10d.DataName);
                     writeDef2("BackupDir", Path.GetDirectoryName(dstfilename));
+                }
+                if (!copied)
+                {
+                    MsgBox("データの保存に失敗しました。", MessageBoxButtons.OK, MessageBoxIcon.Error, SoundItem.Talk_ええーん, MessageBoxDefaultButton.Button1);
+                    return true;
                 }
                 MsgBox("データの保存は正常に終了しました。", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, SoundItem.Talk_出来ました, MessageBoxDefaultButton.Button1);
 

@@ -75,27 +75,30 @@ namespace mom10
                     string bkfolder = getRPointFolder();
                     // One restore-point folder per calendar day, e.g. "kakei__240315"; closing
                     // again the same day overwrites that day's copy rather than adding another.
-                    string tds = _DataName + "__" + System.DateTime.Today.ToString("yyMMdd", CultureInfo.InvariantCulture);
+                    string dname = _DataName.IndexOf("\\") < 0 ? _DataName : System.IO.Path.GetFileNameWithoutExtension(_DataName);
+                    string tds = dname + "__" + System.DateTime.Today.ToString("yyMMdd", CultureInfo.InvariantCulture);
                     if (!Directory.Exists(bkfolder + tds))
                         Directory.CreateDirectory(bkfolder + tds);
 
-                    string tf = bkfolder + tds + "\\" + _DataName + ".m10d";
+                    string tf = bkfolder + tds + "\\" + dname + ".m10d";
                     int i = 3;
+                    bool copied = false;
                     do
                     {
                         try
                         {
-                            // The source is always DataFolder + _DataName + ".m10d", whatever path
+                            // The source is always DataFolder + dname + ".m10d", whatever path
                             // openfileName resolved to above; the copy is tried up to 3 times and
                             // failures are swallowed, so a backup can silently not be made.
-                            File.Copy(DataFolder + _DataName + ".m10d", tf, true);
+                            File.Copy(DataFolder + dname + ".m10d", tf, true);
+                            copied = true;
                             i = 0;
                         }
                         catch (System.Exception) { i--; }
                     } while (i > 0);
                     //数が増えて多いと起動が遅くなるので古いのは削除する
-                    string[] fses = Directory.GetDirectories(bkfolder, _DataName + "__*");
-                    if (fses.Length > 10)
+                    string[] fses = Directory.GetDirectories(bkfolder, dname + "__*");
+                    if (copied && fses.Length > 10)
                     {
                         // Folder names end in the yyMMdd suffix after a common prefix, so an
                         // ordinal sort puts them oldest first; with 13 folders the first 3 are
@@ -485,6 +488,8 @@ namespace mom10
                 Catalog cat = new Catalog();
                 cat.let_ActiveConnection(conn.ConnectionString);
                 cat.Views.Delete(viewname);
+
+                cat.ActiveConnection.Close();
             }
         }
         //アクセスデータベースの項目リストを返します
@@ -539,7 +544,8 @@ namespace mom10
 
             // The state is read before Update, because a successful Update accepts the changes and
             // resets every row to Unchanged.
-            DataRowState newFlag = dt.Rows[0].RowState;
+            DataRow changedRow = dt.AsEnumerable().FirstOrDefault(r => r.RowState != DataRowState.Unchanged) ?? dt.Rows[0];
+            DataRowState newFlag = changedRow.RowState;
 
             int ret = 0;
             int newid;
@@ -567,12 +573,12 @@ namespace mom10
                         // without one would fail here.
                         keyColumn = dt.PrimaryKey[0].ColumnName;
                     }
-                    if (dt.Rows[0][keyColumn].GetType() != typeof(string))
+                    if (changedRow[keyColumn].GetType() != typeof(string))
                     {
-                        newid = (int)dt.Rows[0][keyColumn];
+                        newid = (int)changedRow[keyColumn];
                     }
                 }
-                else
+                else if (newFlag == DataRowState.Added)
                 {
                     // @@Identity belongs to this connection, so it gives the key of the row just
                     // inserted by Update.
@@ -720,8 +726,8 @@ namespace mom10
                 {
                     // Copying into a new Bitmap lets images of any format or pixel layout be saved
                     // as JPEG.
-                    Image img2 = new Bitmap(img);
                     byte[] b;
+                    using (Image img2 = new Bitmap(img))
                     using (MemoryStream ms = new MemoryStream())
                     {
                         img2.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);

@@ -112,6 +112,7 @@ namespace mom10
                 {
                     DBExec("DELETE setup FROM setup WHERE item=" + SafeSQLStr(key + "__" + n.ToString()));
                 }
+                n++;
             } while (v1 != "");
         }
         /// <summary>
@@ -129,6 +130,7 @@ namespace mom10
                 {
                     DBExec("DELETE setup FROM setup WHERE item=" + SafeSQLStr(key + "__" + n.ToString()));
                 }
+                n++;
             } while (v1 != "");
         }
         public long getIniColWidth(string cname, int col)
@@ -177,16 +179,15 @@ namespace mom10
         public void CheckWinPos(Form a)
         {
             
-            // Every check compares against the bounds read here, not against the result of an
-            // earlier adjustment. A form may hang up to half its width off the left edge before it
-            // is pulled back.
+            // Every check compares against the bounds as left by any earlier adjustment. A form
+            // may hang up to half its width off the left edge before it is pulled back.
             Rectangle scr = Screen.GetBounds(a);
             Rectangle r = a.DesktopBounds;
-            if (r.Width > scr.Width) a.SetDesktopBounds(r.Left, r.Top, scr.Width, r.Height);
-            if (r.Height > scr.Height) a.SetDesktopBounds(r.Left, r.Top, r.Width, scr.Height);
-            if (r.Left + a.Width / 2 < scr.Left) a.SetDesktopBounds(scr.Left, r.Top, r.Width, r.Height);
-            if (r.Top  < scr.Top) a.SetDesktopBounds(r.Left, scr.Top , r.Width, r.Height);
-            if (r.Left > scr.Left+scr.Width) a.SetDesktopBounds(scr.Left + scr.Width-a.Width, r.Top, r.Width, r.Height);
+            if (r.Width > scr.Width) { a.SetDesktopBounds(r.Left, r.Top, scr.Width, r.Height); r = a.DesktopBounds; }
+            if (r.Height > scr.Height) { a.SetDesktopBounds(r.Left, r.Top, r.Width, scr.Height); r = a.DesktopBounds; }
+            if (r.Left + a.Width / 2 < scr.Left) { a.SetDesktopBounds(scr.Left, r.Top, r.Width, r.Height); r = a.DesktopBounds; }
+            if (r.Top  < scr.Top) { a.SetDesktopBounds(r.Left, scr.Top , r.Width, r.Height); r = a.DesktopBounds; }
+            if (r.Left > scr.Left+scr.Width) { a.SetDesktopBounds(scr.Left + scr.Width-a.Width, r.Top, r.Width, r.Height); r = a.DesktopBounds; }
             if (r.Top > scr.Top + scr.Height) a.SetDesktopBounds(r.Left, scr.Top + scr.Height-a.Height, r.Width, r.Height);
 
         }

@@ -534,7 +534,7 @@ namespace mom10
                 int a = r; r = r2; r2 = a;
             }
             // A recalculation is flagged only when a calc item lies inside the range that moved.
-            if (GetTable("SELECT * FROM utiwakeTBL WHERE ID>=" + r + " AND ID<=" + r2 + " AND calc<>0").Rows.Count > 0) RecalcChange = true;
+            if (GetTable("SELECT * FROM utiwakeTBL WHERE komoku=" + komoku + " AND ID>=" + r + " AND ID<=" + r2 + " AND calc<>0").Rows.Count > 0) RecalcChange = true;
         }
         #endregion
 
@@ -805,7 +805,7 @@ namespace mom10
 
             // Charges whose card differs from their settlement account bank3 are summed per day
             // and card, then filtered to the settlement account and the date range.
-            DataTable dt = GetTable("SELECT * FROM (" + sql + ") WHERE ((kakei.bank3=" + accid + " )) And (cday>=" + sdt.ToOADate() + " And cday<" + edt.ToOADate() + ")");
+            DataTable dt = GetTable("SELECT * FROM (" + sql + ") WHERE ((bank3=" + accid + " )) And (cday>=" + sdt.ToOADate() + " And cday<" + edt.ToOADate() + ")");
             ConvertDateColumn(dt);
             return dt;
         }
@@ -870,7 +870,7 @@ namespace mom10
             {
                 try
                 {
-                    im= Image.FromStream(ms);
+                    im= Image.FromStream(new MemoryStream(ba));
                 }
                 catch (System.Exception)
                 {
@@ -905,6 +905,7 @@ namespace mom10
                 cg = new Bitmap(cgdata, (int)(cgdata.Width / fx), (int)(cgdata.Height / fx));
             }
             writeImage1Record("receiptcg", "receipt=" + rno, "cgdata", cg);
+            if (cg != cgdata) cg.Dispose();
         }
 
         /// <summary>
@@ -925,7 +926,7 @@ namespace mom10
 
             // Removes every per-line key of template n before the later templates are moved down
             // onto number n.
-            DBExec("DELETE setup FROM setup WHERE item LIKE 'RctTmpD2_" + n + "_%'");
+            DBExec("DELETE setup FROM setup WHERE item LIKE 'RctTmpD2_" + n + "[_]%'");
             // Renames each later template key down by one number, so the templates stay numbered
             // without gaps after one is deleted.
             for (; n < M10data.UtiwakeMaxLength; n++)

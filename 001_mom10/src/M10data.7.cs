@@ -14,7 +14,7 @@ namespace mom10
         private void SetCutday(DateTime cmon, DateTime cday)
         {
             //指定された日付を月の開始日に設定している
-            cmon = (cmon.Day == 1) ? cmon : cmon.AddDays(-cmon.Day + 1);
+            cmon = (cmon.Day == 1) ? cmon.Date : cmon.Date.AddDays(-cmon.Day + 1);
 
             // The month key is the whole-day OLE Automation date of the first of the month, so any
             // day in March maps to the same row; the Where clause compares it as int, so the

@@ -43,7 +43,7 @@ namespace mom10
                     // (mmode & 15) are used further down as an index into MonModeMonth.
                     if ((Convert.ToInt32(tRow["mmode"]) & 16) != 0)
                     {
-                        itemKakei.cday = getCalcDay(d,itemBank,Convert.ToInt32(tRow["komoku"]),itemKakei.utiwake,0);
+                        itemKakei.cday = getCalcDay(d,itemBank,Convert.ToInt32(tRow["komoku"]),tRow["utiwake"].ToString(),0);
                     }
                     else if ((int)itemBank.btype == 0) /// 即日決済
                     { itemKakei.cday = d; }
@@ -356,9 +356,9 @@ namespace mom10
                 "WHERE title=" + SafeSQLStr(title) + " " +
                 "AND iday<" + d.ToOADate().ToString() + " " +
                 "ORDER BY iday DESC");
-            // d2 is the 2nd of the month before d. For example, 2024-05-20 becomes 04-20 and then
-            // 2024-04-02.
-            var d2 = d.AddMonths(-1).AddDays(-d.Day + 1 + 1);
+            // d2 is the 2nd of the month before d. For example, 2024-05-20 becomes 05-01, then
+            // 04-01 and then 2024-04-02.
+            var d2 = d.AddDays(-d.Day + 1).AddMonths(-1).AddDays(1);
             if (t.Rows.Count == 0)
             {
                 d = d2;

@@ -696,9 +696,9 @@ namespace mom10 {
             get { return getIniString("Setup", "DataName", "家計簿"); }
             set {
                 this._DataName = value;
-                // Only the name without extension is kept, so a file in the data folder is stored
-                // by name alone.
-                if (value.IndexOf(DataEXT) > 0) {
+                // For a file in the data folder only the name without extension is kept, so it is
+                // stored by name alone; a file outside it keeps its full path.
+                if (value.IndexOf(DataEXT) > 0 && !CheckOutsideDataFolder(value)) {
                     this._DataName = System.IO.Path.GetFileNameWithoutExtension(value);
                 }
                 writeIniString("Setup", "DataName", this._DataName);

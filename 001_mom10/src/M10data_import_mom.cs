@@ -102,7 +102,7 @@ namespace mom10
                             if (itmp.Rows.Count == 0)
                             {
                                 //無ければ追加
-                                itmp = GetTable("SELECT * FROM utiwake WHERE komoku=" + code.ToString());
+                                itmp = GetTable("SELECT * FROM utiwake WHERE komoku=" + code.ToString() + " ORDER BY id DESC");
                                 int no2;
                                 if (itmp.Rows.Count == 0)
                                 {
@@ -129,6 +129,7 @@ namespace mom10
                             }
                         }
                     }
+                    uName.Close();
                 }
 
             }
@@ -170,7 +171,7 @@ namespace mom10
                             if (itmp.Rows.Count == 0)
                             {
                                 //無ければ追加
-                                itmp = GetTable("SELECT * FROM utiwake WHERE komoku=" + code.ToString());
+                                itmp = GetTable("SELECT * FROM utiwake WHERE komoku=" + code.ToString() + " ORDER BY id DESC");
                                 int no2;
                                 if (itmp.Rows.Count == 0)
                                 {
@@ -193,6 +194,7 @@ namespace mom10
                             }
                         }
                     }
+                    uName.Close();
                 }
             }
             // Only after all categories exist can planned amounts be remapped to their new rows.
@@ -282,6 +284,7 @@ namespace mom10
                         UpdateDataTable(ts, "kakei");
                     }
                 }
+                dins.Close();
             }
 
             //予定データの変換  単純に記録されていない項目を埋める
@@ -602,8 +605,8 @@ namespace mom10
                 {
                     diet = true;
                     //カケイのデータの参照しないものを削除する（マスタから）
-                    foreach (DataRow kr in GetTable("SELECT komokuTBL.komoku,COUNT(*) FROM komokuTBL LEFT JOIN kakei On komokuTBL.komoku=kakei.komoku " +
-                                         "WHERE ctype=" + i.ToString() + " AND komoku2=0 GROUP BY komokuTBL.komoku HAVING COUNT(*)=0").Rows)
+                    foreach (DataRow kr in GetTable("SELECT komokuTBL.komoku,COUNT(kakei.komoku) FROM komokuTBL LEFT JOIN kakei On komokuTBL.komoku=kakei.komoku " +
+                                         "WHERE ctype=" + i.ToString() + " AND komoku2=0 GROUP BY komokuTBL.komoku HAVING COUNT(kakei.komoku)=0").Rows)
                     {
                         // Top-level categories with no matching entry in kakei are deleted, which
                         // is why this runs after entries are imported.
@@ -671,6 +674,7 @@ namespace mom10
                 // The recalculation dialog is modal and builds debit requests and debits from the
                 // imported data.
                 rc.ShowDialog(Form.ActiveForm);
+                rc.Dispose();
 
                 return true;
             }
@@ -692,7 +696,7 @@ namespace mom10
             // Every category, breakdown and M_ setting is cleared first, so this call replaces the
             // category set instead of merging into it.
             DBExec("DELETE * FROM utiwakeTBL;", 0);
-            DBExec("DELETE * FROM setup WHERE item Like 'M_*'", 0);
+            DBExec("DELETE * FROM setup WHERE item Like 'M[_]%'", 0);
 
             // komoku.txt is read through a text driver connection into a temporary table that is
             // dropped at the end.

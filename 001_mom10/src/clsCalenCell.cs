@@ -62,13 +62,14 @@ namespace mom10
             // which gives an empty string here and paints nothing.
             if (DateValue.Year > 1000)
             {
-                // "my" is cleared on the field itself, so once this runs the cell's later paints
-                // lose the pink "my" background.
-                if (holidaystr == "my"){
-                    holidaystr = "";
+                // "my" is left out of the text only; the field keeps it, so later paints still
+                // show the pink "my" background.
+                string hstr = holidaystr;
+                if (hstr == "my"){
+                    hstr = "";
                 }
 
-                str = DateValue.ToString("yyyy/MM/dd ", System.Globalization.CultureInfo.InvariantCulture) + holidaystr;
+                str = DateValue.ToString("yyyy/MM/dd ", System.Globalization.CultureInfo.InvariantCulture) + hstr;
                 // Income and spending text follow the same display flags as the painted cell, so
                 // the two stay in step.
                 if (displayin && inmoney.HasValue){
@@ -127,6 +128,7 @@ namespace mom10
                 dtr.Height = Convert.ToInt32(fheight);
                 //背景色
                 g.FillRectangle(backbrush, r2);
+                backbrush.Dispose();
                 Point s1 = new Point(r.X, r.Y);
                 Color c1 = Color.FromArgb(67, 72, 78);
                 Color c1back = Color.FromArgb(226, 228, 230);
@@ -206,7 +208,10 @@ namespace mom10
                 {
                     iconbackcolor = iconareacolor;
                 }
-                g.FillRectangle(new SolidBrush(iconbackcolor), r2.X, top, r2.Width, iconsize);
+                using (Brush iconbrush = new SolidBrush(iconbackcolor))
+                {
+                    g.FillRectangle(iconbrush, r2.X, top, r2.Width, iconsize);
+                }
 
                 if (c.diary.event1 > 0)
                 {

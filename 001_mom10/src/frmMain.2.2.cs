@@ -330,6 +330,7 @@ namespace mom10
 
 			// The marker is as tall as row 1 and 10 pixels wide; alpha rises by 20 per pixel
 			// toward the right, so column 0 gets 255 - 9*20 = 75 and column 9 gets 255.
+			cellMarker?.Dispose();
 			cellMarker = new Bitmap(10, fgMain.Rows[1].HeightDisplay);
 			int cH, cS, cV;
 			M10.RGB2HSV(M10.m10d.HeadColor.ToArgb(), out cH, out cS, out cV);

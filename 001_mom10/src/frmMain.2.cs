@@ -307,7 +307,7 @@ namespace mom10
         /// The default column width is the pixel width of the sample " -000,000,000" in the grid
         /// font: a signed nine-digit amount with separators and a leading space.
         /// </summary>
-        private int getcoldefwidth() { return (int)fgMain.CreateGraphics().MeasureString(" -000,000,000", fgMain.Font).Width; }
+        private int getcoldefwidth() { using (Graphics g = fgMain.CreateGraphics()) return (int)g.MeasureString(" -000,000,000", fgMain.Font).Width; }
 
         /* 元金残額一覧ダブルクリック処理 */
         private void fgMain_DoubleClick(object sender, EventArgs e)
@@ -316,7 +316,7 @@ namespace mom10
             // row selects row 1. A row whose UserData is -1 opens the diary in 日計 mode and
             // otherwise does nothing. For date columns, each mode rejects dates before the data's
             // start, and anything that passes opens the ledger.
-            if (fgMain.MouseCol == 0) return;
+            if (fgMain.MouseCol <= 0) return;
             if (fgMain.MouseCol > 7 && mainmode == M10data.MainModeNum.日計) return;
 
             fgMain.Col = fgMain.MouseCol;
@@ -677,6 +677,7 @@ namespace mom10
             fm.Dispose();
 
             fgMain.UseWaitCursor = false;
+            Application.UseWaitCursor = false;
 
             checkEditChange();
         }
@@ -700,6 +701,7 @@ namespace mom10
 
             fm.Dispose();
             fgMain.UseWaitCursor = false;
+            Application.UseWaitCursor = false;
             checkEditChange();
         }
 

@@ -254,7 +254,7 @@ namespace mom10
                 else
                 {
                     mo = M10.m10d.GetBudgetsSum(eday, "komoku2=0 AND ctype", (int)itemKomoku.Ctype.EXPENSE);
-                    tiwakecount = M10.m10d.GetBudgetsSum(eday, "komoku2=0 AND ctype", (int)itemKomoku.Ctype.EXPENSE);
+                    tiwakecount = M10.m10d.GetBudgetsCount(eday, "komoku2=0 AND ctype", (int)itemKomoku.Ctype.EXPENSE);
                 }
 
                 

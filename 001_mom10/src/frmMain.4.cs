@@ -389,7 +389,7 @@ public partial class frmMain : System.Windows.Forms.Form
 
         fgM.Cols[0].ImageAlign = ImageAlignEnum.RightCenter;
 
-        CellRange cr2 = fgM.GetCellRange(0, 0, fgM.Rows.Count - 1, 0);
+        CellRange cr2 = fgM.GetCellRange(0, 0, 0, 0);
         cr2.Image = null;
 
         fgM.AutoSizeRows(0, 0, fgM.Rows.Count - 1, fgM.Cols.Count - 1, 0, AutoSizeFlags.None);

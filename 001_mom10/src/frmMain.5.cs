@@ -1216,6 +1216,7 @@ namespace mom10
 			this.tbmBudgets.Image = global::mom10.Properties.Resources._02sht_03yosan3;
 			this.tbmBudgets.Name = "tbmBudgets";
 			resources.ApplyResources(this.tbmBudgets, "tbmBudgets");
+			this.tbmBudgets.Click += new System.EventHandler(this.tbModeBudgets_Click);
 			// 
 			// tbmShindan
 			// 

@@ -602,9 +602,9 @@ namespace mom10
 					}
 					break;
 				case 2:
-					// Copies the rate of the row above; row 1 and row 0 fall back to an empty
+					// Copies the rate of the row above; row 0 falls back to an empty
 					// string, which becomes tax-included below.
-					if (r <= 1)
+					if (r <= 0)
 					{
 						st = "";
 					}

@@ -342,6 +342,8 @@ namespace mom10
                     }
                     // The image is always re-encoded as JPEG, even when no resizing was needed.
                     dest.Save(InMemStream, System.Drawing.Imaging.ImageFormat.Jpeg);
+                    if (dest != bmp) { dest.Dispose(); }
+                    bmp.Dispose();
                     cgdata = InMemStream.GetBuffer();
                     OutMemStream.Close();
                     InMemStream.Close();

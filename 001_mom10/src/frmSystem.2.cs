@@ -582,6 +582,7 @@ namespace mom10
             Brush brushS = new SolidBrush(M10.m10d.HeadColor);
             if ((e.State & DrawItemState.Selected) == DrawItemState.Selected)
             {
+                brushS.Dispose();
                 brushS = new SolidBrush(M10.m10d.FormbgColor);
             }
             StringFormat fmtS = new StringFormat();
@@ -589,6 +590,8 @@ namespace mom10
             fmtS.LineAlignment = StringAlignment.Center;
             e.Graphics.FillRectangle(brushS, e.Bounds);
             e.Graphics.DrawString(strT, e.Font, brushT, e.Bounds, fmtS);
+            brushS.Dispose();
+            fmtS.Dispose();
         }
     }
 }

@@ -256,6 +256,7 @@ namespace mom10
             else
                 frmC.setListMode(2);
             frmC.ShowDialog(this);
+            frmC.Dispose();
 
             if (tabSystem.SelectedIndex == 5)
                 disp_hinmei();
@@ -554,8 +555,11 @@ namespace mom10
             if (spread.Name == "ssCutday")
             {
                 // The bounding cells are read as DateTime by direct cast, so the row above must
-                // always hold a date; for the first row this reads row -1.
-                gcDateTime.MinDate = (DateTime)spread.ActiveSheet.Cells[pt.Y - 1, pt.X].Value;
+                // always hold a date; the first row gets no lower bound.
+                if (pt.Y > 0)
+                {
+                    gcDateTime.MinDate = (DateTime)spread.ActiveSheet.Cells[pt.Y - 1, pt.X].Value;
+                }
                 // The last row gets no upper bound, only a lower one.
                 if (pt.Y < spread.ActiveSheet.Rows.Count - 1)
                 {

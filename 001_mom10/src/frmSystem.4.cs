@@ -323,7 +323,12 @@ namespace mom10
                 p.Dispose();
             }
             g1.Dispose();
+            Image oldH = picColorH.Image;
             picColorH.Image = bmpH;
+            if (oldH != null)
+            {
+                oldH.Dispose();
+            }
 
             picColorHv.Parent = picColorH;
             // Marker position uses the inverse of the strip mapping so a click at the marker gives
@@ -367,7 +372,12 @@ namespace mom10
                 p.Dispose();
             }
             g2.Dispose();
+            Image oldV = picColorS.Image;
             picColorS.Image = bmpV;
+            if (oldV != null)
+            {
+                oldV.Dispose();
+            }
 
             picColorSv.Parent = picColorS;
             // _colorS is kept for the hue click, which reuses the current saturation.

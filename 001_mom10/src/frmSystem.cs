@@ -601,6 +601,10 @@ namespace mom10
             var dbdata = M10.m10d.getMemoList(komoku);
             sssMemo.Rows.Clear();
             sssMemo.Rows.Count = 30;
+            if (dbdata.Length > sssMemo.Rows.Count)
+            {
+                sssMemo.Rows.Count = dbdata.Length;
+            }
             for (int i = 0; i < dbdata.Length; i++)
             {
                 sssMemo.Cells[i, 0].Value = dbdata[i].memoname;

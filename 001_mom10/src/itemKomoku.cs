@@ -77,9 +77,8 @@ namespace mom10
         }
         public string GetFindSQL(string komokuname2)
         {
-            // The string argument is ignored; the query compares komokuname2 with this record's
-            // komoku number.
-            return "SELECT * FROM komokuTBL WHERE komokuname2=" + komoku.ToString();
+            // The query compares the komokuname column with the given name.
+            return "SELECT * FROM komokuTBL WHERE komokuname=" + makesafestr(komokuname2);
         }
         public string GetFindSQL(string fldname, int fldvalue)
         {

@@ -310,7 +310,7 @@ namespace mom10 {
                 dt1.Dispose();
 
             } else {
-                DataTable dt1 = GetTable("SELECT * FROM komokuTBL WHERE komoku2=" + k2);
+                DataTable dt1 = GetTable("SELECT * FROM komokuTBL WHERE komoku2=" + k2 + " ORDER BY dsprow DESC");
                 DataRow r1r;
                 if (dt1.Rows.Count == 0) {
                     dt1 = GetTable("SELECT * FROM komokuTBL WHERE komoku=" + k2);
@@ -498,6 +498,7 @@ namespace mom10 {
             DBExec("INSERT INTO calc ( cday, [Money], mmode, dsprow ) SELECT [_calcYosan].cday, [_calcYosan].Money, [_calcYosan].mmode, komokuTBL.dsprow FROM _calcYosan LEFT JOIN komokuTBL ON [_calcYosan].komoku = komokuTBL.komoku;", 0);
             frmRecalc frm = new frmRecalc();
             frm.ShowDialog(Form.ActiveForm);
+            frm.Dispose();
         }
 
         //mom1のbankファイルインポート
@@ -505,13 +506,14 @@ namespace mom10 {
             // binp maps each old account number to its bankTBL key. Add throws if the file repeats
             // an old number.
             binp = new Dictionary<int, int>();
-            DataTable dt2 = GetTable("SELECT * FROM bankTBL WHERE dsprow > 0 AND bank2 = 0");
+            DataTable dt2 = GetTable("SELECT * FROM bankTBL WHERE dsprow > 0 AND bank2 = 0 ORDER BY dsprow DESC");
             int dsprow = 1;
             if (dt2.Rows.Count > 0) {
                 dsprow = (int)dt2.Rows[0]["dsprow"] + 1;
             }
             if (System.IO.File.Exists(dpath + "bankname.dat")) {
                 var sr = new System.IO.StreamReader(dpath + "bankname.dat", System.Text.Encoding.GetEncoding("shift_jis"));
+                try {
                 // The file is in Shift_JIS. The first line gives the count, followed by six lines
                 // per account: name, short name, start day, memo, start money and old number.
                 int i = int.Parse(sr.ReadLine());
@@ -563,13 +565,16 @@ namespace mom10 {
                         if (Convert.ToDouble(dt1.Rows[0]["startday"]) > startday.ToOADate()) {
                             dt1.Rows[0]["startday"] = startday.ToOADate();
                             dt1.Rows[0]["startmoney"] = startmoney;
+                            UpdateDataTable(dt1, "bankTBL");
                         }
                         m2bank2 = (int)dt1.Rows[0]["bank"];
                     }
                     //連想配列に追加
                     binp.Add(mom1bank, m2bank2);
                 }
+                } finally {
                 sr.Close();
+                }
             }
         }
 

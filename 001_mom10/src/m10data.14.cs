@@ -211,7 +211,7 @@ namespace mom10
             // レシートテンプレートの設定名をなおす
             if (DataBugFix < 100038)
             {
-                t = GetTable("SELECT * FROM setup WHERE item LIKE 'ReceiptTmpD_%'");
+                t = GetTable("SELECT * FROM setup WHERE item LIKE 'ReceiptTmpD[_]%'");
                 if (t.Rows.Count > 0)
                 {
                     foreach (DataRow r in t.Rows)
@@ -222,8 +222,8 @@ namespace mom10
                         // "RctTmpD2_1_ab".
                         r["item"] = "RctTmpD2_" + item.Substring(12, 1) + "_" + item.Substring(13);
                     }
-                    // The "ReceiptTmpD_%" pattern also matches "ReceiptTmpD2_" keys, so those are
-                    // first renamed to "RctTmpD2_2_...", and the second pass below rarely matches.
+                    // The "ReceiptTmpD[_]%" pattern does not match "ReceiptTmpD2_" keys; those are
+                    // renamed by the second pass below.
                     UpdateDataTable(t, "setup", "item");
                 }
 
@@ -297,11 +297,11 @@ namespace mom10
                     for (int j = 0; j < t.Rows.Count; j++)
                     {
                         string uw = t.Rows[j]["utiwake"].ToString();
-                        // Here the whole text, including "から", is passed to getBank, unlike the
-                        // kakei repair above.
+                        // As in the kakei repair above, the trailing "から" is dropped before the
+                        // account is looked up by name.
                         if (uw.Length > 2 && uw.Substring(uw.Length - 2) == "から")
                         {
-                            itemBank b = getBank(uw);
+                            itemBank b = getBank(uw.Substring(0, uw.Length - 2).Trim());
                             t.Rows[j]["utiwake"] = b.bank.ToString();
                             changed = true;
                         }
@@ -397,6 +397,10 @@ namespace mom10
                 {
                     Bitmap bmp = getDiaryPicture((DateTime)r["aday"]);
                     WriteDiaryPicture((DateTime)r["aday"], "Jpeg", bmp, null, null);
+                    if (bmp != null)
+                    {
+                        bmp.Dispose();
+                    }
                     ret = true;
                 }
 
@@ -408,6 +412,7 @@ namespace mom10
                     if (img != null)
                     {
                         WriteReceiptPicture((Int32)r["receipt"], img);
+                        img.Dispose();
                         ret = true;
                     }
                 }
@@ -569,9 +574,8 @@ namespace mom10
             {
                 string s = (string)t.Rows[i]["item"];
                 // Old "S_n" keys count from zero, so one is added to get the account number.
-                // Substring(4) also skips the first character of n, because the "S_" prefix is
-                // only 2 characters long.
-                ikms[i] = new itemBank(Int32.Parse(s.Substring(4)) + 1);
+                // Substring(2) skips the 2-character "S_" prefix.
+                ikms[i] = new itemBank(Int32.Parse(s.Substring(2)) + 1);
                 ikms[i].bank2 = Int32.Parse((string)t.Rows[i]["value"]);
             }
             return ikms;

@@ -97,6 +97,10 @@ namespace mom10
             this.writeImage1Record("diarycg", "[date]=" + d.ToOADate().ToString(), "cgdata", image);
             this.writeImage1Record("diarycg", "[date]=" + d.ToOADate().ToString(), "cgmask", cgmask);
             this.writeImage1Record("diarycg", "[date]=" + d.ToOADate().ToString(), "cgdraw", cgdraw);
+            if (image != cgdata)
+            {
+                image.Dispose();
+            }
         }
 
         public void DeleteDiaryPicture(DateTime d)
@@ -152,8 +156,8 @@ namespace mom10
                 var dt = GetTable("SELECT * FROM orgicon WHERE iconno=" + (n - 1000 + 800).ToString());
                 if (dt.Rows.Count > 0)
                 {
-                    using (System.IO.MemoryStream memoryStream = new System.IO.MemoryStream((byte[])dt.Rows[0]["cgdata"]))
                     {
+                        System.IO.MemoryStream memoryStream = new System.IO.MemoryStream((byte[])dt.Rows[0]["cgdata"]);
                         img = new Bitmap(memoryStream);
                     }
 
@@ -181,9 +185,11 @@ namespace mom10
                                     // again, so the returned Bitmap is a PNG-format image rather
                                     // than an icon.
                                     Bitmap pngico = ico.ToBitmap();
-                                    using (System.IO.MemoryStream pngmemoryStream = new System.IO.MemoryStream())
                                     {
+                                        System.IO.MemoryStream pngmemoryStream = new System.IO.MemoryStream();
                                         pngico.Save(pngmemoryStream, System.Drawing.Imaging.ImageFormat.Png);
+                                        pngico.Dispose();
+                                        img.Dispose();
                                         img = new Bitmap(pngmemoryStream);
                                         break;
                                     }
@@ -338,7 +344,7 @@ namespace mom10
                     {
                         using (System.IO.MemoryStream memoryStream = new System.IO.MemoryStream((byte[])dt.Rows[0]["cgdata"]))
                         {
-                            img = new Bitmap(memoryStream);
+                            using (Bitmap b = new Bitmap(memoryStream)) img = new Bitmap(b);
                             memoryStream.Close();
                             st = st + " " + img.Width.ToString() + "x" + img.Height.ToString();
                         }

@@ -359,7 +359,7 @@ namespace mom10
             udtPolling.ptrSystemCode = HandleContainer.gchSystemCode.AddrOfPinnedObject();
             udtPolling.bytTimeSlot = 0;
 
-            StructureCardInformation udtCardInformation = new();
+            udtCardInformation = new();
             byte[] bytCardIdm = new byte[8];
             byte[] bytCardPmm = new byte[8];
             HandleContainer.gchCardIdm = System.Runtime.InteropServices.GCHandle.Alloc(bytCardIdm, System.Runtime.InteropServices.GCHandleType.Pinned);
@@ -386,7 +386,7 @@ namespace mom10
             // 1番目の関数
             // LOOP時の定義
             StructurePolling udtPolling = new();
-            byte[] bytSystemCode = new byte[2];
+            byte[] bytSystemCode = new byte[2] { 0xff, 0xff };
             HandleContainer.gchSystemCode = System.Runtime.InteropServices.GCHandle.Alloc(bytSystemCode, System.Runtime.InteropServices.GCHandleType.Pinned);
             udtPolling.ptrSystemCode = HandleContainer.gchSystemCode.AddrOfPinnedObject();
             udtPolling.bytTimeSlot = 0;
@@ -1104,7 +1104,7 @@ namespace mom10
                                         case 0x04:
                                         case 0x05:
                                         case 0x84:
-                                        case 0x95:
+                                        case 0x85:
                                             place += " 精算";
                                             break;
                                         case 0x06:
@@ -1320,6 +1320,7 @@ namespace mom10
                 }
             }
 
+            M10.m10d.CloseEmoneyDB();
             return fd.detail.Length != 0;
         }
         /// <summary>
@@ -1597,6 +1598,7 @@ namespace mom10
                 if (!(_FeliCaDllWrapperBasicClass.CloseReaderWriter()))
                 {
                     this.ErrorMsg += "Can't close reader writer.";
+                    _FeliCaDllWrapperBasicClass.DisposeLibrary();
                     return;
                 }
                 // 16番目の関数
@@ -1705,6 +1707,8 @@ namespace mom10
             // The service code is sent low byte first; for example, 0x090f becomes { 0x0f, 0x09 }.
             bytServiceCodeListWithoutEncryption[0] = Convert.ToByte(servicecode & 0xFF);    // サービスコードリスト
             bytServiceCodeListWithoutEncryption[1] = Convert.ToByte(servicecode / 0x100);    // サービスコードリスト
+            if (HandleContainer.gchServiceCodeList.IsAllocated)
+                HandleContainer.gchServiceCodeList.Free();
             HandleContainer.gchServiceCodeList = System.Runtime.InteropServices.GCHandle.Alloc(bytServiceCodeListWithoutEncryption, System.Runtime.InteropServices.GCHandleType.Pinned);
             udtInputReadBlockMode.ptrServiceCodeList = HandleContainer.gchServiceCodeList.AddrOfPinnedObject();
             udtInputReadBlockMode.bytNumberOfBlocks = (byte)blockcount;
@@ -1716,6 +1720,8 @@ namespace mom10
                 bytBlockListWithoutEncryption[i * 2] = 0x80;    // ブロック数
                 bytBlockListWithoutEncryption[i * 2 + 1] = (byte)i;    // ブロック数
             }
+            if (HandleContainer.gchBlockList.IsAllocated)
+                HandleContainer.gchBlockList.Free();
             HandleContainer.gchBlockList = System.Runtime.InteropServices.GCHandle.Alloc(bytBlockListWithoutEncryption, System.Runtime.InteropServices.GCHandleType.Pinned);
             udtInputReadBlockMode.ptrBlockList = HandleContainer.gchBlockList.AddrOfPinnedObject();
 
@@ -1725,16 +1731,24 @@ namespace mom10
             byte[] bytStatusFlag2 = new byte[1];     // ステータスflag2
             bytStatusFlag1[0] = 0;
             bytStatusFlag2[0] = 0;
+            if (HandleContainer.gchStatusFlag1.IsAllocated)
+                HandleContainer.gchStatusFlag1.Free();
             HandleContainer.gchStatusFlag1 = System.Runtime.InteropServices.GCHandle.Alloc(bytStatusFlag1, System.Runtime.InteropServices.GCHandleType.Pinned);
             udtOutputReadBlockMode.ptrStatusFlag1 = HandleContainer.gchStatusFlag1.AddrOfPinnedObject();
+            if (HandleContainer.gchStatusFlag2.IsAllocated)
+                HandleContainer.gchStatusFlag2.Free();
             HandleContainer.gchStatusFlag2 = System.Runtime.InteropServices.GCHandle.Alloc(bytStatusFlag2, System.Runtime.InteropServices.GCHandleType.Pinned);
             udtOutputReadBlockMode.ptrStatusFlag2 = HandleContainer.gchStatusFlag2.AddrOfPinnedObject();
             byte[] bytResultNumberOfBlocks = new byte[1];    // ブロックデータ数
+            if (HandleContainer.gchResultNumberOfBlocks.IsAllocated)
+                HandleContainer.gchResultNumberOfBlocks.Free();
             HandleContainer.gchResultNumberOfBlocks = System.Runtime.InteropServices.GCHandle.Alloc(bytResultNumberOfBlocks, System.Runtime.InteropServices.GCHandleType.Pinned);
             udtOutputReadBlockMode.ptrResultNumberOfBlocks = HandleContainer.gchResultNumberOfBlocks.AddrOfPinnedObject();
             // The buffer is sized to the full request. Blocks the card does not return stay zero,
             // and the record decoders read them as empty records.
             bytReadBlockData = new byte[16 * blockcount];    // ブロックデータ
+            if (HandleContainer.gchReadBlockData.IsAllocated)
+                HandleContainer.gchReadBlockData.Free();
             HandleContainer.gchReadBlockData = System.Runtime.InteropServices.GCHandle.Alloc(bytReadBlockData, System.Runtime.InteropServices.GCHandleType.Pinned);
             udtOutputReadBlockMode.ptrBlockData = HandleContainer.gchReadBlockData.AddrOfPinnedObject();
             if (!(_FeliCaDllWrapperBasicClass.ReadBlockWithoutEncryption(ref udtInputReadBlockMode, ref udtOutputReadBlockMode)))

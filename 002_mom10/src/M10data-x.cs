@@ -68,7 +68,7 @@ namespace mom10
             {
                 System.Data.DataTable tempDT2, tempDT3;
                 DataRow temprow;
-                tempDT2 = GetTable("SELECT * FROM komokuTBL WHERE komoku2=" + k2.ToString());
+                tempDT2 = GetTable("SELECT * FROM komokuTBL WHERE komoku2=" + k2.ToString() + " ORDER BY dsprow DESC");
                 if (tempDT2.Rows.Count == 0)
                 {
                     // When k2 has no children yet, the parent row itself is used as the reference.
@@ -299,13 +299,14 @@ namespace mom10
 
             frmRecalc f = new frmRecalc();
             f.ShowDialog(Form.ActiveForm);
+            f.Dispose();
         }
 
         //MOM6移行機能
         private void mom1bank_import(string dpath)
         {
             binp = new Dictionary<int, int>();
-            System.Data.DataTable da = GetTable("SELECT * FROM bankTBL WHERE dsprow > 0 AND bank2 = 0");
+            System.Data.DataTable da = GetTable("SELECT * FROM bankTBL WHERE dsprow > 0 AND bank2 = 0 ORDER BY dsprow DESC");
             int bank_row = 1;
             if (da.Rows.Count > 0)
                 bank_row = (int)da.Rows[0]["dsprow"] + 1;
@@ -372,6 +373,7 @@ namespace mom10
                         {
                             dd.Rows[0]["startday"] = startday.ToOADate();
                             dd.Rows[0]["startmoney"] = startmon;
+                            UpdateDataTable(dd, "bankTBL", "");
                         }
                         k2 = (int)dd.Rows[0]["bank"];
                     }
@@ -463,7 +465,7 @@ namespace mom10
                             System.Data.DataTable td2 = GetTable("SELECT * FROM utiwake WHERE komoku=" + k2.ToString() + "  AND utiwakename=" + SafeSQLStr(n));
                             if (td2.Rows.Count == 0)
                             {
-                                td2 = GetTable("SELECT * FROM utiwake WHERE komoku=" + k2.ToString());
+                                td2 = GetTable("SELECT * FROM utiwake WHERE komoku=" + k2.ToString() + " ORDER BY id DESC");
                                 int i2;
                                 if (td2.Rows.Count == 0)
                                     i2 = 1;
@@ -480,6 +482,7 @@ namespace mom10
                             }
                         }
                     }
+                    sr2.Close();
                 }
             }
             k = int.Parse(sr.ReadLine());      //収入項目数
@@ -509,7 +512,7 @@ namespace mom10
                             System.Data.DataTable td2 = GetTable("SELECT * FROM utiwake WHERE komoku=" + k2.ToString() + "  AND utiwakename=" + SafeSQLStr(n));
                             if (td2.Rows.Count == 0)
                             {
-                                td2 = GetTable("SELECT * FROM utiwake WHERE komoku=" + k2.ToString());
+                                td2 = GetTable("SELECT * FROM utiwake WHERE komoku=" + k2.ToString() + " ORDER BY id DESC");
                                 int i2;
                                 if (td2.Rows.Count == 0)
                                     i2 = 1;
@@ -526,6 +529,7 @@ namespace mom10
                             }
                         }
                     }
+                    sr2.Close();
                 }
             }
             sr.Close();
@@ -598,6 +602,7 @@ namespace mom10
                         UpdateDataTable(dp, "kakei", "");
                     }
                 }
+                sr.Close();
             }
 
             a = Directory.GetFiles(dpath, "mom*.ysn");

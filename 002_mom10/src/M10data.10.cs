@@ -36,7 +36,7 @@ namespace mom10
                     //未使用の親費目を削除
                     DataTable dt1 = GetTable("SELECT komokuTBL.komoku,COUNT(*) FROM komokuTBL LEFT JOIN kakei ON komokuTBL.komoku=kakei.komoku " +
                                       "WHERE ctype=" + li.ToString() + " AND komoku2=0 " +
-                                      "GROUP BY komokuTBL.komoku HAVING COUNT(*)=0");
+                                      "GROUP BY komokuTBL.komoku HAVING COUNT(kakei.komoku)=0");
                     foreach (DataRow pr1 in dt1.Rows)
                     {
                         // Only parents with no kakei rows are deleted, so the count can still stay
@@ -96,6 +96,7 @@ namespace mom10
                 data_conv5();
                 frmRecalc r = new frmRecalc();
                 r.ShowDialog(Form.ActiveForm);
+                r.Dispose();
                 return true;
             }
             catch (Exception)

@@ -115,7 +115,7 @@ namespace mom10
             drs = GetNullColumn("kakeiimport");
             // If Nulls are still left, the rows are copied into a freshly built kakeiimport2 (with
             // NOT NULL defaults) and kakeiimport is then recreated from that copy.
-            if (drs.Length != 0)
+            if (drs.Length != 0 && tableName == "kakeiimport")
             {
                 CheckImportTable("kakeiimport2");
                 DBExec("INSERT INTO kakeiimport2 SELECT * FROM kakeiimport;");
@@ -194,10 +194,8 @@ namespace mom10
                     zeikin = GetTable("SELECT * FROM komokuTBL WHERE (komokuname='残高調整') And ((dsprow2=0) or (dsprow2 Is Null))");
                     if (zeikin.Rows.Count == 0)
                     {
-                        // When both items are missing, TaxKomoku ends up holding the 残高調整 item,
-                        // because this write comes last.
-                        taxKomoku = dsprow_changeup(16, "残高調整", 0, 1);
-                        writeDef("TaxKomoku", taxKomoku.ToString());
+                        // The 残高調整 item is added without changing the TaxKomoku setting.
+                        dsprow_changeup(16, "残高調整", 0, 1);
                     }
                     // calc is emptied and refilled from _calcYosan. The LEFT JOIN maps each saved
                     // komoku to its dsprow after the shift.
@@ -464,7 +462,7 @@ namespace mom10
                 DBExec("UPDATE DISTINCTROW kakei LEFT JOIN hinmei ON kakei.memo = hinmei.memo SET kakei.comment = kakei.memo WHERE hinmei.memo Is Null;");
                 DBExec("UPDATE DISTINCTROW kakei LEFT JOIN hinmei ON kakei.memo = hinmei.memo SET kakei.memo = '' WHERE hinmei.memo Is Null;");
 
-                if (CheckIndexExists("receipt", "ID2"))
+                if (CheckIndexExists("kakei", "ID2"))
                 {
                     DBExec("DROP INDEX ID2 ON kakei");
                 }

@@ -596,6 +596,7 @@ namespace mom10
 		// Opens the older file as a second connection. Rows are copied column by column by
 		// position, so both tables must have the same column order.
 		M10data m10odata2 = new M10data();
+		try {
 		if (m10odata2.tryDB(fname)) {
 		DataTable dtw = m10odata2.GetTable("SELECT * FROM diary");
 		if (dtw.Rows.Count >0) {
@@ -684,9 +685,12 @@ namespace mom10
 		UpdateDataTable(dw, "orgicon", "");
 		}
 		}
-		// Not reached when an earlier step throws; the outer catch then hides the error and leaves
+		}
+		finally {
+		// Also runs when an earlier step throws; the outer catch then hides the error and leaves
 		// the copy partly done.
 		m10odata2.CloseDB(true);
+		}
 		}
 		catch (Exception) {
 

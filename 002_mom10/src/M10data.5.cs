@@ -134,15 +134,17 @@ namespace mom10
             //フォント情報の設定              
             sName = getIniString("Setup", "ScreenFontName", "ＭＳ Ｐゴシック");
             iSize = decimal.ToSingle(getIniNum("Setup", "ScreenFontSize", 11));
-            sfont = new Font(sName, iSize);
+            var baseFont = new Font(sName, iSize);
             long sstyle = getIniNum("Setup", "ScreenFontStyle", 0);
-            sfont = new Font(sfont, (FontStyle)sstyle);
+            sfont = new Font(baseFont, (FontStyle)sstyle);
+            baseFont.Dispose();
 
             sName = getIniString("Setup", "PrintFontName", "ＭＳ Ｐゴシック");
             iSize = decimal.ToSingle(getIniNum("Setup", "PrintFontSize", 11));
-            pfont = new Font(sName, iSize);
+            baseFont = new Font(sName, iSize);
             sstyle = getIniNum("Setup", "PrintFontStyle", 0);
-            pfont = new Font(pfont, (FontStyle)sstyle);
+            pfont = new Font(baseFont, (FontStyle)sstyle);
+            baseFont.Dispose();
 
             DataFolder = getIniString("Setup", "DataFolder", "");
             if (DataFolder == "")

@@ -562,7 +562,7 @@ namespace mom10
                 "GROUP BY kakei.cday, bankTBL.bankname2, kakei.bank3 " +
                 "ORDER BY kakei.cday";
             DataTable dt = GetTable("SELECT * FROM (" + q + ")" +
-                " WHERE ((kakei.bank3=" + accid.ToString() + " )) And (cday>=" + sdt.ToOADate().ToString() + " And cday<" + edt.ToOADate().ToString() + ")");
+                " WHERE ((bank3=" + accid.ToString() + " )) And (cday>=" + sdt.ToOADate().ToString() + " And cday<" + edt.ToOADate().ToString() + ")");
             ConvertDateColumn(dt);
             return dt;
         }
@@ -644,6 +644,7 @@ namespace mom10
                 img = new System.Drawing.Bitmap(cgdata, (int)(cgdata.Width / rw), (int)(cgdata.Height / rw));
             }
             writeImage1Record("receiptcg", "receipt=" + rno.ToString(), "cgdata", img);
+            if (img != cgdata) img.Dispose();
 
         }
 
@@ -661,7 +662,7 @@ namespace mom10
             deleteDef2("ReceiptTmpM_" + n.ToString());
             // The detail keys for template n are removed by prefix, so every key that starts with
             // "RctTmpD2_n_" goes no matter what follows the underscore.
-            DBExec("DELETE setup FROM setup WHERE item LIKE 'RctTmpD2_" + n.ToString() + "_%'", 0L);
+            DBExec("DELETE setup FROM setup WHERE item LIKE 'RctTmpD2[_]" + n.ToString() + "[_]%'", 0L);
 
             // Closes the gap left by the deleted template: slot n+1 moves to n, n+2 to n+1, and so
             // on. Deleting template 2 with a bound of 5 moves 3→2, 4→3, 5→4.

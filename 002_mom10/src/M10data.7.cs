@@ -721,7 +721,7 @@ namespace mom10 {
                     // accounts keep the base date and other accounts go through CheckHoliday. The
                     // low four bits (mmode & 15) index MonModeMonth.
                     if ((Convert.ToInt32(dr["mmode"]) & 16) != 0)
-                        ik.cday = getCalcDay(baseD, ib, Convert.ToInt32(dr["komoku"]), ik.utiwake, 0);
+                        ik.cday = getCalcDay(baseD, ib, Convert.ToInt32(dr["komoku"]), dr["utiwake"].ToString(), 0);
                     else
                     {
                         if (ib.btype == itemBank.Btype.CASH)

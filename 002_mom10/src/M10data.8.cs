@@ -79,7 +79,7 @@ namespace mom10 {
             // Earliest allowed result: one month back, then to the 2nd of that month. For example,
             // 15 March gives 15 Feb, minus 15 days plus 2, which is 2 Feb. A found date before
             // this is raised to it.
-            DateTime minday = d.AddMonths(-1).AddDays(-d.Day + 1 + 1);
+            DateTime minday = d.AddMonths(-1).AddDays(-d.AddMonths(-1).Day + 1 + 1);
             if (dt.Rows.Count == 0) {
                 d = minday;
             } else {
@@ -647,9 +647,9 @@ namespace mom10 {
                 DataTable dt = GetTable("SELECT * FROM orgicon WHERE iconno=" + (n - 1000 + 800).ToString());
                 if (dt.Rows.Count > 0) {
 
-                    using (MemoryStream ms = new MemoryStream((byte[])dt.Rows[0]["cgdata"])) {
-                        img = new Bitmap(ms);
-                    }
+                    // The stream stays open for the lifetime of the bitmap, as GDI+ reads from it.
+                    MemoryStream ms = new MemoryStream((byte[])dt.Rows[0]["cgdata"]);
+                    img = new Bitmap(ms);
 
                     // Iconを持つ画像を411Wで保存すると上手く描画できないので例外処理
                     if (img.RawFormat.ToString() == "[ImageFormat: b96b3cb5-0728-11d3-9d7b-0000f81ef32e]") {
@@ -725,7 +725,7 @@ namespace mom10 {
                     int j = (int)getDefNum("EventOrgIcon" + i.ToString(), 0);
                     // A slot below 1001 is free. Deletion resets slots to 0.
                     if (j < 1001) {
-                        writeDef("EventOrgIcon" + i.ToString(), n.ToString());
+                        writeDef("EventOrgIcon" + i.ToString(), (n - 800 + 1000).ToString());
                         break;
                     }
                 }

@@ -55,7 +55,7 @@ namespace mom10
                     {
                         using (MemoryStream m = new MemoryStream((byte[])dt.Rows[0]["cgdata"]))
                         {
-                            p = new Bitmap(m);
+                            using (Bitmap b = new Bitmap(m)) p = new Bitmap(b);
                             m.Close();
                             da = da + " " + p.Width.ToString() + "x" + p.Height.ToString();
                         }

@@ -255,7 +255,7 @@ namespace mom10
                     // deleted. Otherwise the second row found is deleted.
                     if (System.Convert.ToSingle(t2.Rows[0]["quantity"]) == 0.0f || System.Convert.ToInt32(t2.Rows[0]["dsprow"]) == 999)
                         this.DBExec("DELETE monused FROM monused WHERE usedid=" + t2.Rows[0]["usedid"]);
-                    else
+                    else if (t2.Rows.Count > 1)
                         this.DBExec("DELETE monused FROM monused WHERE usedid=" + t2.Rows[1]["usedid"]);
                 }
                 t2.Dispose();

@@ -56,10 +56,10 @@ namespace mom10
             // ToString returns "" and PaintCell draws nothing.
             if (DateValue.Year > 1000)
             {
-                // This clears the "my" marker from the field itself, so after a ToString call a
-                // painted cell also loses its pink tint.
-                if (holidaystr == "my") holidaystr = "";
-                str += DateValue.ToString("yyyy/MM/dd ", System.Globalization.CultureInfo.InvariantCulture) + holidaystr ;
+                // The "my" marker is left out of the text; the field itself keeps it, so a
+                // painted cell keeps its pink tint.
+                string holi = holidaystr == "my" ? "" : holidaystr;
+                str += DateValue.ToString("yyyy/MM/dd ", System.Globalization.CultureInfo.InvariantCulture) + holi ;
                 if (displayin && inmoney != null)
                     str += " " + inmoney.Value.ToString("#,0");
                 if (displayout)
@@ -104,6 +104,7 @@ namespace mom10
                 // from it.
                 r1.Y += Convert.ToInt32(eachline);
                 g.FillRectangle(wbrush, rs);
+                wbrush.Dispose();
                 System.Drawing.Point pt1 = new Point(r.X, r.Y);
 
                 Color cc = Color.FromArgb(67, 72, 78);
@@ -172,7 +173,8 @@ namespace mom10
                 // marks in-month days only.
                 if (o.outarea == false)
                     wc = iconareacolor ;
-                g.FillRectangle(new System.Drawing.SolidBrush(wc),rs.X,ywhere,rs.Width,iconsize);
+                using (System.Drawing.SolidBrush wcbrush = new System.Drawing.SolidBrush(wc))
+                    g.FillRectangle(wcbrush,rs.X,ywhere,rs.Width,iconsize);
                 if (o.diary.event1 > 0)
                 {
                     System.Drawing.Image bitmap = M10.m10d.getEventIconPicture(o.diary.event1);

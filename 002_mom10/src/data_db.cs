@@ -191,7 +191,7 @@ namespace mom10
             //DIARY CGPHOTOBUGFix
             if (bugfix < 100038)
             {
-                tmp = GetTable("SELECT * FROM setup WHERE item LIKE 'ReceiptTmpD_%'");
+                tmp = GetTable("SELECT * FROM setup WHERE item LIKE 'ReceiptTmpD[_]%'");
                 if (tmp.Rows.Count > 0)
                 {
                     foreach (DataRow r in tmp.Rows)
@@ -373,6 +373,7 @@ namespace mom10
                     // Reading and writing back as Jpeg re-encodes each oversized diary picture.
                     Bitmap pict = getDiaryPicture((DateTime)r["aday"]);
                     WriteDiaryPicture((DateTime)r["aday"], "Jpeg", pict, null, null);
+                    pict?.Dispose();
                     ans = true;
                 }
                 t = GetTable("SELECT receipt FROM receiptcg WHERE len(cgdata) >= 512*1024");
@@ -384,6 +385,7 @@ namespace mom10
                     if (pict != null)
                     {
                         WriteReceiptPicture((int)r["receipt"], pict);
+                        pict.Dispose();
                         ans = true;
                     }
                 }
@@ -409,7 +411,7 @@ namespace mom10
                     var t2 = getCardBankTable(Convert.ToInt32(r["bank"]));
                     // Takes the first row of that bank's card table as the settlement bank.
                     DBExec("UPDATE kakei INNER JOIN bankTBL ON kakei.bank = bankTBL.bank SET kakei.bank2=" + t2.Rows[0]["bank"]?.ToString() + 
-                            " WHERE((bankTBL.bank2 > 0) AND(kakei.bank2 = 0));");
+                            " WHERE((bankTBL.bank2 > 0) AND(kakei.bank2 = 0) AND(kakei.bank = " + Convert.ToInt32(r["bank"]).ToString() + "));");
                 }
                 bugfix = 100047;
                 writeDef("DataBugFixB", bugfix.ToString());
@@ -460,7 +462,7 @@ namespace mom10
             {
                 string s = (string)t.Rows[i]["item"];
                 // Old "S_" keys are read with the bank number shifted up by one.
-                ans[i] = new itemBank(int.Parse(s.Substring(4)) + 1);
+                ans[i] = new itemBank(int.Parse(s.Substring(2)) + 1);
                 ans[i].bank2 = int.Parse((string)t.Rows[i]["value"]);
             }
             return ans;
@@ -661,7 +663,7 @@ namespace mom10
         }
         public string GetFindSQL(string komokuname2)
         {
-            return "SELECT * FROM komokuTBL WHERE komokuname2=" + komoku;
+            return "SELECT * FROM komokuTBL WHERE komokuname=" + makesafestr(komokuname2);
         }
         public string GetFindSQL(string fldname, int fldvalue)
         {

@@ -363,6 +363,7 @@ namespace mom10
             int DefWidth;
             Graphics ig = fgMain.CreateGraphics();
             DefWidth = (int)ig.MeasureString(" -000,000,000", fgMain.Font).Width;
+            ig.Dispose();
             return DefWidth;
         }
         #endregion
@@ -783,6 +784,7 @@ namespace mom10
             frm.ShowDialog(this);
             frm.Dispose();
 
+            Application.UseWaitCursor = false;
             fgMain.UseWaitCursor = false;
             checkEditChange();
 
@@ -805,6 +807,7 @@ namespace mom10
             frm.ShowDialog(this);
             frm.Dispose();
 
+            Application.UseWaitCursor = false;
             fgMain.UseWaitCursor = false;
             checkEditChange();
         }

@@ -372,13 +372,14 @@ namespace mom10 {
           // Lets the splash screen repaint its new message before the blocking wait starts.
           Application.DoEvents();
           try {
-            Process proc=new Process();
-            string setupace=M10.m10d.SysPath+@"\SetupAce.exe";
-            proc.StartInfo.FileName=setupace;
-            proc.StartInfo.Arguments="\""+M10.m10d.SysPath+"\"";
-            proc.StartInfo.Verb="runas";
-            proc.Start();
-            proc.WaitForExit();
+            using(Process proc=new Process()) {
+              string setupace=M10.m10d.SysPath+@"\SetupAce.exe";
+              proc.StartInfo.FileName=setupace;
+              proc.StartInfo.Arguments="\""+M10.m10d.SysPath+"\"";
+              proc.StartInfo.Verb="runas";
+              proc.Start();
+              proc.WaitForExit();
+            }
           }catch(Exception ){
             M10.WriteBootLog("ACE", "Bad Install");
             // ダイアログボックスを表示する
@@ -595,10 +596,12 @@ namespace mom10 {
               dlg.SetupStat(true,true);
               ret=dlg.ShowDialog(this);
               if(ret==DialogResult.Cancel) {
+                dlg.Dispose();
                 M10.WriteBootLog("Data Select(Password)", "Cancel");
                 this.Close();
                 return;
               }
+              if(ret==DialogResult.Abort) dlg.Dispose();
             }while(ret==DialogResult.Abort);
             // The data is reopened only when the user picked a file other than the one already
             // open; picking the same file keeps the current connection.
@@ -606,6 +609,7 @@ namespace mom10 {
               M10.m10d.CloseDB(true);
               M10.m10d.OpenDB(dlg.selectedname,true);
             }
+            dlg.Dispose();
           }
 
           //カレンダー・単月表・年間表の設定する

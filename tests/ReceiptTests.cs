@@ -363,6 +363,18 @@ public class ReceiptTests : IDisposable
     }
 
     [Fact]
+    public void ASecondLineWithoutARateTakesTheRateOfTheFirst()
+    {
+        var f = Open();
+        Type(f, 0, Komoku, "食費");
+        Type(f, 0, Outgo, "250");
+        Type(f, 0, Tax, "8%");
+        Type(f, 1, Komoku, "食費");
+        Type(f, 1, Outgo, "100");
+        Assert.Equal("8%", Sheet(f).Cells[1, Tax].Text);
+    }
+
+    [Fact]
     public void TheTotalBoxShowsTheWholeTotalWithTheTaxColumnShown()
     {
         var f = Open();

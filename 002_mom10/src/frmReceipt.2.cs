@@ -136,7 +136,7 @@ namespace mom10
                     {
                         try
                         {
-                            picCG.Image = Image.FromStream(bm);
+                            using (var img = Image.FromStream(bm)) picCG.Image = new Bitmap(img);
                         }
                         catch (System.Exception)
                         {
@@ -505,8 +505,8 @@ namespace mom10
                     if (hv > 1) ret = hv.ToString() + "%"; else ret = MakeTaxString((DateTime)dteIday.Value);
                     break;
                 case 2:
-                    // Rows 0 and 1 have no row above to copy, so they fall back to "税込" below.
-                    if (r <= 1)
+                    // Row 0 has no row above to copy, so it falls back to "税込" below.
+                    if (r < 1)
                         ret = "";
                     else
                         ret = sssInput.Cells[r - 1, ColTax].Text;
@@ -627,7 +627,7 @@ namespace mom10
             {
                 try
                 {
-                    picCG.Image = Image.FromStream(bm);
+                    using (var img = Image.FromStream(bm)) picCG.Image = new Bitmap(img);
                      bm.Close();
                 }
                 catch (System.Exception)

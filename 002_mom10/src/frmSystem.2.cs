@@ -819,9 +819,11 @@ namespace mom10
                     M10.m10d.DeleteBank(bank0);
                     foreach (DataRow dr0 in dt1.Rows)
                     {
-                        // Unlike DeleteBank, this loop uses the table's bank column directly and
-                        // does not delete each card's entries.
-                        M10.m10d.DeleteCard(Convert.ToInt32(dr0["bank"]));
+                        // As in DeleteBank, each linked card is deleted along with its ledger
+                        // entries.
+                        itemBank bankcd = M10.m10d.getBank(Convert.ToInt32(dr0["card"]));
+                        M10.m10d.DeleteCard(bankcd.bank);
+                        M10.m10d.DeleteKakei(bankcd);
                     }
                     M10.m10d.DeleteKakei(bank0);
                     DataTable dtMon = M10.m10d.GetMonAutoTable(bank0);
@@ -940,7 +942,8 @@ namespace mom10
             // The sheet row is removed even when untagged, since an unsaved row has no record.
             sssCardBank.Rows.Remove(r, 1);
             M10.m10d.MsgBoard("カード明細再集計中", MessageBoxIcon.Information, M10data.SoundItem.Talk_ちょっと待ってね, 2000, true);
-            M10.m10d.CardBankRecalc(bank0.bank);
+            if (M10.m10d.CardBankRecalc(bank0.bank))
+                M10.m10d.MsgBox("再集計で異常がありました。", MessageBoxButtons.OK, MessageBoxIcon.Error, M10data.SoundItem.Talk_ええーん, MessageBoxDefaultButton.Button1);
             // A blank row is appended so the sheet keeps the same number of rows.
             sssCardBank.Rows.Count++;
         }

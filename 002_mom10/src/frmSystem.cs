@@ -189,6 +189,7 @@ namespace mom10
             {
                 fnt = ctlFontDialog.Font;
             }
+            ctlFontDialog.Dispose();
             return fnt;
         }
 
@@ -238,6 +239,7 @@ namespace mom10
             else
                 frm.setListMode((int)M10data.EditLabelMode.SHOP);
             frm.ShowDialog(this);
+            frm.Dispose();
             if (tabSystem.SelectedIndex == 5)
                 disp_hinmei();
             else
@@ -524,8 +526,9 @@ namespace mom10
             if (ss.Name == "ssCutday")
             {
                 // Cut-off dates are kept in order between the rows above and below. The last row
-                // has no upper limit. This assumes pos.Y is at least 1.
-                dt1.MinDate = (DateTime)ss.ActiveSheet.Cells[pos.Y - 1, pos.X].Value;
+                // has no upper limit, and the first row no lower one.
+                if (pos.Y > 0)
+                    dt1.MinDate = (DateTime)ss.ActiveSheet.Cells[pos.Y - 1, pos.X].Value;
                 if (pos.Y < ss.ActiveSheet.Rows.Count - 1)
                     dt1.MaxDate = (DateTime)ss.ActiveSheet.Cells[pos.Y + 1, pos.X].Value;
             }

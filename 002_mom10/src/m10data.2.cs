@@ -82,7 +82,7 @@ namespace mom10
                 this.DBExec("DELETE * FROM komokuTBL;", 0); // 項目テーブル初期化
                 this.DBExec("DELETE * FROM utiwakeTBL;", 0); // 摘要テーブル初期化
 
-                this.DBExec("DELETE * FROM setup WHERE item Like 'M_*'", 0); // 月次処理情報初期化
+                this.DBExec("DELETE * FROM setup WHERE item Like 'M[_]%'", 0); // 月次処理情報初期化
 
                 // Every account starts on the first day of the current month, e.g. the 17th gives
                 // today minus 16 days; dates are stored as OLE Automation day numbers.
@@ -289,7 +289,7 @@ namespace mom10
                 // converter instead.
                 if (Environment.Is64BitProcess)
                 {
-                    OldMDBConvert(datapath);
+                    ret = !OldMDBConvert(datapath);
                 }
                 else
                 {
@@ -474,6 +474,7 @@ namespace mom10
             bool bb = false;
             do
             {
+                blERR = false;
                 Process proc = new Process();
                 try
                 {
@@ -521,7 +522,7 @@ namespace mom10
                 // At most two tries: first the converter directly, then the same program started
                 // through the 32-bit cmd.exe; bb flips each pass so the loop stops after the
                 // second.
-                args = "/C start \"" + filename + "\" \"" + datapath + "\"";
+                args = "/C start \"\" /wait \"" + filename + "\" \"" + datapath + "\"";
                 filename = Environment.GetFolderPath(Environment.SpecialFolder.SystemX86) + "\\cmd.exe";
                 bb = !bb;
             } while (blERR&& bb);
@@ -623,13 +624,18 @@ namespace mom10
 
 
                 CloseDB(false);
-                CopyDB(filename, 0);
+                bool copied = CopyDB(filename, 0);
                 if (reopen)
                 {
                     OpenDB(M10.m10d.DataName, true);
                     writeDef2("BackupDir", Path.GetDirectoryName(filename));
                 }
 
+                if (copied == false)
+                {
+                    MsgBox("データの保存に失敗しました。", MessageBoxButtons.OK, MessageBoxIcon.Error, SoundItem.Talk_ええーん, MessageBoxDefaultButton.Button1);
+                    return true;
+                }
                 MsgBox("データの保存は正常に終了しました。", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, SoundItem.Talk_出来ました, MessageBoxDefaultButton.Button1);
             }
             else return true;

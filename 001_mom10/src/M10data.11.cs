@@ -216,8 +216,7 @@ namespace mom10
                     }
                     if (this.GetTable("SELECT * FROM komokuTBL WHERE (komokuname='残高調整') And ((dsprow2=0) or (dsprow2 Is Null))").Rows.Count == 0)
                     {
-                        taxKomoku = dsprow_changeup(16, "残高調整", 0, 1);
-                        this.writeDef("TaxKomoku", taxKomoku.ToString());
+                        dsprow_changeup(16, "残高調整", 0, 1);
                     }
                     this.DBExec("DELETE ALL calc.* from calc;", 0);
                     // Restores the saved rows through komoku to the new dsprow. The LEFT JOIN
@@ -489,7 +488,7 @@ namespace mom10
                 // before.
                 this.DBExec("UPDATE DISTINCTROW kakei LEFT JOIN hinmei ON kakei.memo = hinmei.memo SET kakei.memo = '' WHERE hinmei.memo Is Null;", 0);
                 //id2の必要性がなくなったので廃止する
-                if (this.CheckIndexExists("receipt", "ID2"))//柵にインデックスがあったので削除する
+                if (this.CheckIndexExists("kakei", "ID2"))//柵にインデックスがあったので削除する
                 {
                     this.DBExec("DROP INDEX ID2 ON kakei", 0);
                 }

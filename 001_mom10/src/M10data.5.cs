@@ -291,13 +291,13 @@ namespace mom10
             fontstyle = getIniNum("Setup", "ScreenFontStyle", 0);
             // The style is applied by cloning the font, because Font is immutable once it is
             // built.
-            this.sfont = new Font(sfont, (FontStyle)fontstyle);
+            using (Font basefont = sfont) this.sfont = new Font(basefont, (FontStyle)fontstyle);
 
             fontname = getIniString("Setup", "PrintFontName", "ＭＳ Ｐゴシック");
             fontsize = (float)(decimal)getIniNum("Setup", "PrintFontSize", 11m);
             this.pfont = new Font(fontname, fontsize);
             fontstyle = getIniNum("Setup", "PrintFontStyle", 0);
-            this.pfont = new Font(pfont, (FontStyle)fontstyle);
+            using (Font basefont = pfont) this.pfont = new Font(basefont, (FontStyle)fontstyle);
 
             //データベースのパス 無ければ既定のパス
             DataFolder = getIniString("Setup", "DataFolder", "");
@@ -840,7 +840,7 @@ namespace mom10
         private void init_openrow()
         {
             // Earlier M_ setup keys are cleared, so only the rows found below keep the -1 flag.
-            DBExec("DELETE FROM setup WHERE (item like 'M_*')");
+            DBExec("DELETE FROM setup WHERE (item like 'M[_]%')");
             //収入支出行
             inoutkomoku[0] = (int)DBExec("SELECT dsprow FROM komokuTBL WHERE ctype = 8");
             writeDef("M_" + inoutkomoku[0].ToString("000"), "-1");

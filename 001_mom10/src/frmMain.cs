@@ -149,6 +149,7 @@ namespace mom10
                         setup.StartInfo.Verb = "runas";
                         setup.Start();
                         setup.WaitForExit();
+                        setup.Dispose();
                     }
                     catch (Exception)
                     {
@@ -412,10 +413,12 @@ namespace mom10
                             selres = fds.ShowDialog(this);
                             if (selres == DialogResult.Cancel)
                             {
+                                fds.Dispose();
                                 M10.WriteBootLog("Data Select(Password)", "Cancel");
                                 Close();
                                 return;
                             }
+                            if (selres == DialogResult.Abort) fds.Dispose();
                         } while (selres == DialogResult.Abort);
                         // Ledgers are compared by name. Picking the one already open keeps it
                         // open. A different choice closes the current ledger first and then opens
@@ -425,6 +428,7 @@ namespace mom10
                             M10.m10d.CloseDB(true);
                             M10.m10d.OpenDB(fds.selectedname, true);
                         }
+                        fds.Dispose();
                     }
                     datawakeup(true);
                 }

@@ -347,6 +347,8 @@ namespace mom10
                                 bmp1 = new Bitmap(bmp, (int)(bmp.Width / f1), (int)(bmp.Height / f1));
                             }
                             bmp1.Save(ms0, System.Drawing.Imaging.ImageFormat.Jpeg);
+                            if (bmp1 != bmp) bmp1.Dispose();
+                            bmp.Dispose();
                             // GetBuffer returns the whole internal buffer, which can be longer
                             // than the written data, so the stored bytes may carry trailing zeros
                             // after the JPEG.

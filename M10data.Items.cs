@@ -866,11 +866,11 @@ namespace mom10
             byte[] ba = (byte[])getReceiptCG(rno).Rows[0]["cgdata"];
             Image im = null;
             
-            using (MemoryStream ms=new MemoryStream(ba))
+            MemoryStream ms = new MemoryStream(ba);     // not closed: the image reads from it as long as it lives
             {
                 try
                 {
-                    im= Image.FromStream(new MemoryStream(ba));
+                    im= Image.FromStream(ms);
                 }
                 catch (System.Exception)
                 {

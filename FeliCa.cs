@@ -286,7 +286,7 @@ namespace mom10
         {
             byte[] Idm = new byte[8];
             byte[] Pmm = new byte[8];
-            int systemCdoe = 0x88B4;
+            int systemCode = 0x88B4;
             int ServiceCode = 0x09;
             int BlockSize = 0x0E;
 
@@ -300,7 +300,7 @@ namespace mom10
 
             // GetData returns true on failure, so result is set to 1 only when the
             // read fails.
-            if (GetData(systemCdoe, ServiceCode, BlockSize, out Data))
+            if (GetData(systemCode, ServiceCode, BlockSize, out Data))
             {
                 result = 1;
             }

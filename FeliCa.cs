@@ -1621,8 +1621,8 @@ namespace mom10
 
         }
         /// <summary>
-        /// The reader is closed first and the library is disposed afterwards. If closing fails, the
-        /// library is left undisposed.
+        /// The reader is closed first and the library is disposed afterwards, also when closing
+        /// fails.
         /// </summary>
         public void CloseFelica()
         {
@@ -1631,6 +1631,7 @@ namespace mom10
             if (!(this._FeliCaDllWrapperBasicClass.CloseReaderWriter()))
             {
                 ErrorMsg += "Can't close reader writer.";
+                this._FeliCaDllWrapperBasicClass.DisposeLibrary();
                 return;
             }
 
@@ -1737,6 +1738,7 @@ namespace mom10
             udtInputReadBlockWithoutEncryption.bytNumberOfServices = 1;
 
             // 引数３：読み込むサービスコードリストを指定する
+            if (HandleContainer.gchServiceCodeList.IsAllocated) HandleContainer.gchServiceCodeList.Free();
             HandleContainer.gchServiceCodeList = GCHandle.Alloc(new byte[] { System.Convert.ToByte((servicecode & 0xFF)), System.Convert.ToByte((servicecode / 0x100)) }, GCHandleType.Pinned);
             udtInputReadBlockWithoutEncryption.ptrServiceCodeList = HandleContainer.gchServiceCodeList.AddrOfPinnedObject();
 
@@ -1751,6 +1753,7 @@ namespace mom10
                 bytBlockList[i * 2] = 0x80;
                 bytBlockList[i*2+1] = (byte)i;
             }
+            if (HandleContainer.gchBlockList.IsAllocated) HandleContainer.gchBlockList.Free();
             HandleContainer.gchBlockList = GCHandle.Alloc(bytBlockList, GCHandleType.Pinned);
             udtInputReadBlockWithoutEncryption.ptrBlockList = HandleContainer.gchBlockList.AddrOfPinnedObject();
 
@@ -1765,19 +1768,23 @@ namespace mom10
             bytStatusFlag2[0] = 0;
 
             // 戻り値１：エラーフラグ１を受け取るバッファ
+            if (HandleContainer.gchStatusFlag1.IsAllocated) HandleContainer.gchStatusFlag1.Free();
             HandleContainer.gchStatusFlag1 = GCHandle.Alloc(bytStatusFlag1, GCHandleType.Pinned);
             udtOutputReadBlockWithoutEncryption.ptrStatusFlag1 = HandleContainer.gchStatusFlag1.AddrOfPinnedObject();
 
             // 戻り値２：エラーフラグ２を受け取るバッファ
+            if (HandleContainer.gchStatusFlag2.IsAllocated) HandleContainer.gchStatusFlag2.Free();
             HandleContainer.gchStatusFlag2 = GCHandle.Alloc(bytStatusFlag2, GCHandleType.Pinned);
             udtOutputReadBlockWithoutEncryption.ptrStatusFlag2 = HandleContainer.gchStatusFlag2.AddrOfPinnedObject();
 
             // 戻り値３：読み込んだブロック数を受け取るバッファ
+            if (HandleContainer.gchResultNumberOfBlocks.IsAllocated) HandleContainer.gchResultNumberOfBlocks.Free();
             HandleContainer.gchResultNumberOfBlocks = GCHandle.Alloc(new byte[1], GCHandleType.Pinned);
             udtOutputReadBlockWithoutEncryption.ptrResultNumberOfBlocks = HandleContainer.gchResultNumberOfBlocks.AddrOfPinnedObject();
 
             // 戻り値４：読み込んだブロックデータの先頭ポインタを受け取るバッファ
             bytReadBlockData = new byte[16 * blockcount];
+            if (HandleContainer.gchReadBlockData.IsAllocated) HandleContainer.gchReadBlockData.Free();
             HandleContainer.gchReadBlockData = GCHandle.Alloc(bytReadBlockData, GCHandleType.Pinned);
             udtOutputReadBlockWithoutEncryption.ptrBlockData = HandleContainer.gchReadBlockData.AddrOfPinnedObject();
 

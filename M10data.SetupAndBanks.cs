@@ -889,7 +889,7 @@ namespace mom10
                 }
                 if (d < ib.startday) d = ib.startday;
             }
-            if (ib.btype == itemBank.Btype.BANK || ib.btype == itemBank.Btype.EMONEY) return d;
+            if (ib.btype == itemBank.Btype.CASH || ib.btype == itemBank.Btype.EMONEY) return d;
             if (ib.btype == itemBank.Btype.CARD)
             {
                 // Moves a purchase to its card payment date. Past the cut day it counts in the

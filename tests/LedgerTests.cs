@@ -117,6 +117,15 @@ public class LedgerTests : IDisposable
     }
 
     [Fact]
+    public void ACashExpenseOnASaturdayIsPaidThatDayAndABankOneOnTheNextWorkingDay()
+    {
+        DateTime sat = day.AddDays(((int)DayOfWeek.Saturday - (int)day.DayOfWeek + 7) % 7);
+        int food = m.getKomoku("食費").komoku;
+        Assert.Equal(sat, m.getCalcDay(sat, m.getBank(m.GenkinNo), food, ""));
+        Assert.True(m.getCalcDay(sat, m.getBank(m.InsertBank("みどり銀行", "みどり", itemBank.Btype.BANK, 1).bank), food, "") > sat);
+    }
+
+    [Fact]
     public void RecalcRebuildsTheSameDayMonthAndAccountTotals()
     {
         int food = m.getKomoku("食費").komoku, pay = m.getKomoku("給料").komoku;

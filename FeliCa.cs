@@ -1650,7 +1650,7 @@ namespace mom10
         /// </summary>
         private bool GetServiceList(int systemcode, out byte[] Idm, out byte[] Pmm ,out int[] ServiceList)
         {
-            bool blnhomo = true;
+            bool blnReturn = true;
             
             StructurePolling udtPolling = new StructurePolling();
 
@@ -1700,7 +1700,7 @@ namespace mom10
             if (!(_FeliCaDllWrapperBasicClass.PollingAndSearchServiceCode(ref udtPolling, ref udtInputSearchServiceCode, ref udtCardInformation, ref udtOutputSearchServiceCode)))
             {
                 ErrorMsg += "Can't search service codes.";
-                return blnhomo;
+                return blnReturn;
             }
 
             ServiceList = new int[udtOutputSearchServiceCode.lngNumberOfServiceCodes];
@@ -1727,7 +1727,7 @@ namespace mom10
         /// </summary>
         private bool GetData(int systemcode, int servicecode, int blockcount, out byte[] bytReadBlockData)
         {
-            bool blnhomo = true;
+            bool blnReturn = true;
 
             InputStructureReadBlockWithoutEncryption udtInputReadBlockWithoutEncryption = new InputStructureReadBlockWithoutEncryption();
 
@@ -1792,7 +1792,7 @@ namespace mom10
             if (!(_FeliCaDllWrapperBasicClass.ReadBlockWithoutEncryption(ref udtInputReadBlockWithoutEncryption, ref udtOutputReadBlockWithoutEncryption)))
             {
                 ErrorMsg += "Can't read blocks without encryption.";
-                return blnhomo;
+                return blnReturn;
             }
 
 

@@ -364,7 +364,7 @@ namespace mom10
                             }
                             else
                             {
-                                img2 = new Bitmap(memoryStream);
+                                using (Bitmap b = new Bitmap(memoryStream)) img2 = new Bitmap(b);
                                 st = st + " " + img2.Width.ToString() + "x" + img2.Height.ToString();
                             }
                             memoryStream.Close();
@@ -377,7 +377,7 @@ namespace mom10
                             }
                             else
                             {
-                                img3 = new Bitmap(memoryStream);
+                                using (Bitmap b = new Bitmap(memoryStream)) img3 = new Bitmap(b);
                                 st = st + " " + img3.Width.ToString() + "x" + img3.Height.ToString();
                             }
                             memoryStream.Close();

@@ -87,10 +87,9 @@ namespace mom10
                     {
                         try
                         {
-                            // The source is always DataFolder + dname + ".m10d", whatever path
-                            // openfileName resolved to above; the copy is tried up to 3 times and
-                            // failures are swallowed, so a backup can silently not be made.
-                            File.Copy(DataFolder + dname + ".m10d", tf, true);
+                            // The source is the data file resolved above; the copy is tried up to 3
+                            // times and failures are swallowed, so a backup can silently not be made.
+                            File.Copy(openfileName, tf, true);
                             copied = true;
                             i = 0;
                         }

@@ -389,8 +389,8 @@ namespace mom10
         {
             if (e.Button == MouseButtons.Right)
             {
-                mnuPopupHinmeiSep.Visible = true;
-                mnuPopupHinmeiDel.Visible = true;
+                mnuPopupHinmeiSep.Visible = lstHinmei.SelectedItem != null;
+                mnuPopupHinmeiDel.Visible = lstHinmei.SelectedItem != null;
 
                 mnuPopupHinmei.Show(lstHinmei, lstHinmei.Width / 2, e.Y);
             }

@@ -228,6 +228,9 @@ public class ReceiptTests : IDisposable
         Assert.Equal(new[] { "キャベツ", "洗剤" }.OrderBy(s => s, StringComparer.Ordinal).ToArray(), names());
         Find<zTabCtrl>(f, "zTabHinmei").SelectedIndex = 0;                     // 野菜
         Assert.Equal(new[] { "キャベツ" }, names());
+        items.SelectedIndex = -1;                                               // right-clicked with no item chosen: no delete
+        typeof(Control).GetMethod("OnMouseUp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(items, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0) });
+        Assert.False(Menu(f, "mnuPopupHinmeiDel").Available);
         items.Focus();
         items.SelectedIndex = 0;
         Find<Button>(f, "btnAddRow").PerformClick();

@@ -650,9 +650,7 @@ namespace mom10
 
         public void deleteReceipt(int rno)
         {
-            // Deletes by receiptno or by id, so a receipt row whose id equals rno is removed as
-            // well.
-            DBExec("DELETE * From receipt Where (receiptno=" + rno.ToString() + ") or (id=" + rno.ToString() + ")", 0L);
+            DBExec("DELETE * From receipt Where receiptno=" + rno.ToString(), 0L);
             DBExec("DELETE * From receiptcg Where receipt=" + rno.ToString(), 0L);
         }
 

@@ -914,8 +914,8 @@ namespace mom10
         /// <param name="rno"></param>
         public void deleteReceipt(int rno)
         {
-            // 指定したレシート番号、IDのレコードを削除する
-            DBExec("DELETE * From receipt Where (receiptno=" + rno + ") or (id=" + rno + ")");
+            // 指定したレシート番号のレコードを削除する
+            DBExec("DELETE * From receipt Where receiptno=" + rno);
             DBExec("DELETE * From receiptcg Where receipt=" + rno);
         }
 

@@ -191,6 +191,20 @@ public class ReceiptTests : IDisposable
         Assert.Equal(0, m.GetTableValue("SELECT Count(*) FROM receipt"));
         Assert.Equal(0, Month());
         Assert.False(Menu(f, "mnuHistory").Enabled);
+
+        // an upgraded ledger numbers its old receipts from the rows' ids, so such a number may be the id of another receipt's row
+        Enter();
+        int old = m.GetTableValue("SELECT receiptno FROM receipt WHERE ID=(SELECT Min(ID) FROM receipt)");
+        Enter();
+        int id = m.GetTableValue("SELECT Max(ID) FROM receipt");
+        int rows = m.GetTableValue("SELECT Count(*) FROM receipt WHERE receiptno=(SELECT receiptno FROM receipt WHERE ID=" + id + ")");
+        m.DBExec("UPDATE receipt SET receiptno=" + id + " WHERE receiptno=" + old);
+        m.DBExec("UPDATE kakei SET receipt=" + id + " WHERE receipt=" + old);
+        f = Open();
+        Answer(DialogResult.OK, DialogResult.OK);
+        Menu(f, "mnuHistory").DropDownItems[1].PerformClick();
+        Find<Button>(f, "btnDel").PerformClick();
+        Assert.Equal(rows, m.GetTableValue("SELECT Count(*) FROM receipt"));
     }
 
     [Fact]

@@ -435,6 +435,7 @@ public partial class frmSystem : Form
 
         if (UtiwakeDoubleCheck(sssUtiwake.ActiveRowIndex))
         {
+            itemUtiwake.utiwakename = utiwakename;
             return;
         }
 

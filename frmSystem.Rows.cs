@@ -277,6 +277,7 @@ namespace mom10
                 return;
             else if (UtiwakeDoubleCheck(sssUtiwake.ActiveRowIndex))
             {
+                data.utiwakename = utiwakename;
                 return;
             }
             else

@@ -183,6 +183,26 @@ public class SettingsTests : IDisposable
         Assert.Empty(M10.m10d.getMemoList(id));
     }
 
+    [Fact]
+    public void SubItemRenamedAfterARefusedNameAsksAboutTheEntriesUnderItsOldName()
+    {
+        int id = M10.m10d.getKomokuList(0, itemKomoku.Ctype.EXPENSE)[0].komoku;
+        M10.m10d.InsertUtiwake(id, "本", false, 1);
+        M10.m10d.InsertUtiwake(id, "雑誌", false, 2);
+        M10.m10d.WriteKakei(new itemKakei { iday = DateTime.Today, cday = DateTime.Today, komoku = id, utiwake = "本", money = 500, bank = M10.m10d.GenkinNo });
+        Open(frmSystem.Tab.Komoku);
+        var k = Get<FpSpread>("ssKomoku").ActiveSheet;
+        k.SetActiveCell(Row(k, i => i.komoku == id), 1);
+        Call("komoku_detail");
+        var ss = Get<FpSpread>("ssUtiwake");
+        void Edit(string name) { if (!ss.EditMode) ss.EditMode = true; ss.EditingControl.Text = name; ss.EditMode = false; }
+        ss.ActiveSheet.SetActiveCell(Enumerable.Range(0, 30).First(r => ss.ActiveSheet.Cells[r, 1].Text == "本"), 1);
+        Edit("雑誌");                                   // a name already used: refused
+        Edit("書籍");
+        Assert.Single(messages);                        // asked whether the entries under 本 follow: No
+        Assert.Equal("書籍", ss.ActiveSheet.Cells[ss.ActiveSheet.ActiveRowIndex, 1].Text);
+    }
+
     void NewBank(SheetView s, int r, string name, long money)
     {
         s.SetActiveCell(r, 1);

@@ -676,7 +676,7 @@ namespace mom10
                         case 1://毎週
                             if (week == (int)dr["weekno"]) return true;
                             break;
-                        case 2://第n
+                        default://第n
                             // (d.Day-1)/7 is the zero-based week of the month. For example, day 15
                             // gives 2.
                             if (((d.Day - 1) / 7) == ((int)dr["atweek"]) - 1 &&

@@ -793,7 +793,8 @@ namespace mom10
             d.AddDays(-d.Day +1);
             // Mode 0 and 3 rows apply within fday..eday, mode 1 matches one exact date, and mode 2
             // always applies. An applicable row with atweek 0 makes the whole period a holiday,
-            // and atweek 1 matches only the weekday in weekno.
+            // atweek 1 matches only the weekday in weekno, and atweek n from 2 up matches that
+            // weekday in the nth week of the month.
             foreach (DataRow r in dMyHoliday.Rows)
             {
                 bool f = false;
@@ -816,7 +817,7 @@ namespace mom10
                         case 1://毎週
                             if (yobi == (int)r["weekno"]) return true;
                             break;
-                        case 2:
+                        default:    // 第n週(atweek n)
                             if ((d.Day-1) /7 == (int)r["atweek"]-1 && yobi == (int)r["weekno"]) return true;
                             break;
                     }

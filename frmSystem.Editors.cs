@@ -512,7 +512,7 @@ namespace mom10
 
         /// <summary>
         /// 自分の休日(holiday)の一覧。種類 mode: 0 期間(fday..eday)、1 その日だけ、2 いつも。
-        /// 曜日指定 atweek: 0 その間は全部、1 毎週 weekno の曜日、2 第2週の weekno の曜日(CheckMyHoliday の判定)。
+        /// 曜日指定 atweek: 0 その間は全部、1 毎週 weekno の曜日、2〜5 第n週の weekno の曜日(CheckMyHoliday の判定)。
         /// OK で削除した行を DeleteMyHoliday、残りを WriteMyHoliday でまとめて保存する。
         /// </summary>
         private void btnHoliday_Click(object sender, EventArgs e)
@@ -535,7 +535,7 @@ namespace mom10
                 dg.Columns.Add(Combo("mode", "種類", "期間", "その日", "いつも"));
                 dg.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = "fday", HeaderText = "開始日" });
                 dg.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = "eday", HeaderText = "終了日" });
-                dg.Columns.Add(Combo("atweek", "曜日指定", "全日", "毎週", "第2週"));
+                dg.Columns.Add(Combo("atweek", "曜日指定", "全日", "毎週", "第2週", "第3週", "第4週", "第5週"));
                 dg.Columns.Add(Combo("weekno", "曜日", "日", "月", "火", "水", "木", "金", "土"));
                 Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
                 f.Controls.Add(dg);

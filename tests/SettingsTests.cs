@@ -331,12 +331,18 @@ public class SettingsTests : IDisposable
             int r = dg.CurrentCell.RowIndex;
             dg[1, r].Value = 1;                                 // その日
             dg[2, r].Value = dg[3, r].Value = day;
+            var t = (DataTable)dg.DataSource;               // and one more, always on the third Wednesday
+            DataRow w = t.NewRow();
+            w["Title"] = "第3水曜"; w["mode"] = 2; w["atweek"] = w["weekno"] = 3;    // いつも, 第3週, 水
+            t.Rows.Add(w);
             f.Controls.OfType<Button>().First().PerformClick();
             return true;
         };
         Handler("btnHoliday_Click", EventArgs.Empty);
-        Assert.Equal(1, M10.m10d.GetMyHolidayTable().Rows.Count);
+        Assert.Equal(2, M10.m10d.GetMyHolidayTable().Rows.Count);
         Assert.True(M10.m10d.CheckMyHoliday(day));
+        Assert.True(M10.m10d.CheckMyHoliday(new DateTime(2025, 6, 18)));
+        Assert.False(M10.m10d.CheckMyHoliday(new DateTime(2025, 6, 11)));
     }
 
     [Fact]

@@ -687,13 +687,12 @@ namespace mom10
 		}
 		}
 		finally {
-		// Also runs when an earlier step throws; the outer catch then hides the error and leaves
-		// the copy partly done.
+		// Also runs when an earlier step throws; the outer catch then hands the error on.
 		m10odata2.CloseDB(true);
 		}
 		}
 		catch (Exception) {
-
+		throw;
 		}
 		}
 

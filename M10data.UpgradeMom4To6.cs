@@ -689,7 +689,7 @@ namespace mom10
                     }
                 }
                 catch (Exception)
-                { /* 気にしない気にしない */ }
+                { throw; /* 途中で止まった取り込みは呼び出し側が失敗として扱う */ }
                 finally
                 {
                     if (m10a != null) m10a.CloseDB(true);

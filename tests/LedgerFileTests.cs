@@ -164,6 +164,7 @@ public class LedgerFileTests : IDisposable
     {
         Start();
         M10.m10d.writeDef("Memo", "保存前");
+        M10.m10d.WriteDiary(new itemDiary { date = DateTime.Today, title = "保存前" });
         string bak = dir + "backup\\家計簿.m10d";
         answer = f => SaveAs(f, null);     // the offered name in the offered folder
         Run(() => Item("tbBackup").PerformClick());
@@ -184,6 +185,12 @@ public class LedgerFileTests : IDisposable
         Assert.Equal("家計簿", M10.m10d.DataName);
         Assert.Equal("保存前", M10.m10d.getDefStr("Memo"));
         Assert.True(File.Exists(dir + "家計簿.m10db"));     // the replaced contents are kept
+
+        // a diary file beside the backup that cannot be read in (its day is in the backup already) fails the restore
+        File.Copy(bak, Path.ChangeExtension(bak, ".mdd"));
+        M10.m10d.writeDef("Memo", "保存後");
+        Menu("mnuRestore");
+        Assert.Equal("保存後", M10.m10d.getDefStr("Memo"));
     }
 
     [Fact]

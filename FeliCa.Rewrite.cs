@@ -428,7 +428,7 @@ namespace mom10
             fdata.Pmm = Pmm;
 
             byte[] bytReadBlockData;
-            if (!GetData(systemcode, servicecode, blockcount, out bytReadBlockData))
+            if (GetData(systemcode, servicecode, blockcount, out bytReadBlockData))
                 result = 1;
             fdata.CardNoData = bytReadBlockData;
 
